@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using System.Xml;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
 
 using System.Runtime.Serialization;
 

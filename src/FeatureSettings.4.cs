@@ -8,41 +8,8 @@ namespace JalneTec
     /// instances, so a caller can change a row without touching the presets or another caller's
     /// list.
     /// </summary>
-    class FeatureSettings
+    partial class FeatureSettings
     {
-        /// <summary>
-        /// These ids are matched as exact, case-sensitive strings. Several rows below use plain
-        /// literals instead of these constants ("exitangle", "prmax", the anti-mimicry ids), and
-        /// two of those literals ("quota", "gyroscope") equal constants here. Renaming a constant
-        /// therefore does not rename every row that carries the same text.
-        /// </summary>
-        internal const string FEATURE_PRESSURE = "pressure";
-        internal const string FEATURE_QUOTA = "quota";
-        internal const string FEATURE_ANGLE = "angle";
-        internal const string FEATURE_SEQUENCE = "sequence";
-        internal const string FEATURE_ACCELEROMETER = "accelerometer";
-        internal const string FEATURE_GYROSCOPE = "gyroscope";
-
-        /// <summary>
-        /// Some rows share a single id across presets. In the broad set "gymax" carries different
-        /// band values from the anti-mimicry "gymax", so a row's values depend on which level built
-        /// it.
-        /// </summary>
-        internal String id;
-        internal double verticalweight;
-        internal double weight;
-        internal double good_left_weight;
-        internal double good_right_weight;
-        internal double bad_left_weight;
-        internal double bad_right_weight;
-        internal double init_left_weight;
-        internal double init_right_weight;
-        /// <summary>
-        /// Left at the bool default (false) unless an initializer sets it. Only the two
-        /// anti-mimicry levels set it to true; the broad set never assigns it.
-        /// </summary>
-        internal bool enabled;
-
         /// <summary>
         /// Builds the preset list for a strictness level. 0 gives the broad sensor set of 16 rows.
         /// 1 and 2 each give the same 16 anti-mimicry rows, in the same order and with the same
@@ -55,7 +22,8 @@ namespace JalneTec
             List<FeatureSettings> result = new List<FeatureSettings>();
 
             // Broad set. Each row has its own left/right values for the good, bad and init bands,
-            // and a separate weight. Only "enabled" is left unassigned, so it stays false.
+            // and a separate weight. Only "enabled" is left unassigned, so it keeps the
+            // constructor's true.
             if (aggro == 0)
             {
                 FeatureSettings setting = new FeatureSettings();

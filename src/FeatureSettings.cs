@@ -7,7 +7,7 @@ namespace JalneTec
     /// Holds the tuning for one feature of the typing check. Instances are only built by
     /// GetDesktopMode and are read elsewhere by their id.
     /// </summary>
-    class FeatureSettings
+    partial class FeatureSettings
     {
         //Features constant strings.
         //These feature names has to be align with the server side settings on Calroto server.

@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json.Linq;
 
 namespace JalneTec {
     internal class GeneralBotChecker {

@@ -220,7 +220,7 @@ namespace JalneTec
                 res.RecognitionRatio = sessionObj.Value<double>("recognitionRatio");
                 res.IsTrained = sessionObj.Value<bool>("isTrained");
                 res.IsCorrupted = sessionObj.Value<bool>("isDataCorrupted");
-                res.UserRecord = userRecordObj.ToString(Formatting.None);
+                res.UserRecord = userRecordObj.ToString(Newtonsoft.Json.Formatting.None);
                 res.IsBot = sessionObj.Value<bool>("isBot");
                 res.IpChanged = sessionObj.Value<bool>("ipChanged");
                 res.IpSeverity = sessionObj.Value<double>("ipSeverity");
@@ -248,7 +248,7 @@ namespace JalneTec
                     }
                 }
 
-                res.SessionData = sessionObj.ToString(Formatting.None);
+                res.SessionData = sessionObj.ToString(Newtonsoft.Json.Formatting.None);
                 JArray arr = sessionObj.Value<JArray>("data");
                 if (arr != null && arr.Count > 0)
                 {
@@ -462,8 +462,8 @@ namespace JalneTec
                 res.UserIntegrityConfidence = UserIntegrityResults.Value<JObject>(0).Value<double>("uiConfidence");
             }
 
-            res.UserRecord = mUserRecordObj.ToString(Formatting.None);
-            res.SessionData = sessionObj.ToString(Formatting.None);
+            res.UserRecord = mUserRecordObj.ToString(Newtonsoft.Json.Formatting.None);
+            res.SessionData = sessionObj.ToString(Newtonsoft.Json.Formatting.None);
 
             JArray usermap = null;
             if (moduleObj != null)
@@ -533,7 +533,7 @@ namespace JalneTec
 
             NorveraFuzzy mFuzzy = new NorveraFuzzy();
             // The device type goes as its enum name, so DeviceType.MOBILE becomes "MOBILE".
-            return mFuzzy.ResetProfile(target, mode, deviceType.ToString(), userRecordObj).ToString(Formatting.None);
+            return mFuzzy.ResetProfile(target, mode, deviceType.ToString(), userRecordObj).ToString(Newtonsoft.Json.Formatting.None);
         }
 
         /// <summary>
@@ -583,7 +583,7 @@ namespace JalneTec
                 throw new NorveraParseSampleException("Failed to parse sample \n\rexception message " + ex.Message);
             }
 
-            return newLog.ToString(Formatting.None);
+            return newLog.ToString(Newtonsoft.Json.Formatting.None);
         }
 
         #region Flags
@@ -670,7 +670,7 @@ namespace JalneTec
                 {"data", new JArray()}
                 };
 
-            return jsonObj.ToString(Formatting.None);
+            return jsonObj.ToString(Newtonsoft.Json.Formatting.None);
         }
 
         // object-implementation below

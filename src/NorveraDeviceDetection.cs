@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 
 namespace JalneTec
 {
@@ -283,7 +284,7 @@ namespace JalneTec
                                             // so they are neither counted nor matched.
                                             if (type == JTokenType.Array)
                                             {
-                                                hash = HmacCalculator.murmurhash3_x86_32(deviceIDReport.Value<JArray>(record).ToString(Formatting.None));
+                                                hash = HmacCalculator.murmurhash3_x86_32(deviceIDReport.Value<JArray>(record).ToString(Newtonsoft.Json.Formatting.None));
                                             }
                                             else if (type == JTokenType.String)
                                             {
@@ -477,7 +478,7 @@ namespace JalneTec
                                     // profiles never match later sessions.
                                     if (type == JTokenType.Array)
                                     {
-                                        hash = HmacCalculator.murmurhash3_x86_32(sample.Value<JArray>(dsr).ToString(Formatting.None));
+                                        hash = HmacCalculator.murmurhash3_x86_32(sample.Value<JArray>(dsr).ToString(Newtonsoft.Json.Formatting.None));
                                     }
                                     else if (type == JTokenType.String)
                                     {

@@ -2384,8 +2384,8 @@ namespace JalneTec
                 // mean, two weighted averages, std and positive/negative sums each become one
                 // sample under key plus a suffix. When std is 0 the strict bounds reject every
                 // reading, so all sums stay 0.
-                double gaussAverage = NorveraMath.mean(values);
-                double std = NorveraMath.std(values, gaussAverage);
+                double gaussAverage = BehavioMath.mean(values);
+                double std = BehavioMath.std(values, gaussAverage);
 
                 // x counts down from N, so the first reading weighs N and the last weighs 1.
                 double x = values.Count;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using JalneTec.Json.Utilities;
+using Newtonsoft.Json.Serialization;
 
 namespace JalneTec {
     internal class ReflectionAttributeProvider : IAttributeProvider {

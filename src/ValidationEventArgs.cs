@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json.Schema;
 
 namespace JalneTec
 {

@@ -34,7 +34,7 @@ namespace JalneTec
         {
             get
             {
-                return NorveraMath.triMean(probabilities);
+                return BehavioMath.triMean(probabilities);
             }
         }
 
@@ -42,7 +42,7 @@ namespace JalneTec
         {
             get
             {
-                return NorveraMath.triMean(confidence);
+                return BehavioMath.triMean(confidence);
             }
         }
 

@@ -1,0 +1,7 @@
+namespace JalneTec
+{
+    internal class BotContainer
+    {
+        internal string device;
+    }
+}
