@@ -3254,7 +3254,7 @@ namespace JalneTec
                                 s = new Sample();
                                 s.index1 = lastzone;
                                 s.index2 = zone;
-                                s.value = pressurestats.min;
+                                s.value = accelstats.min;
                                 acmin.Add(s);
                             }
                             // gymean
@@ -3416,7 +3416,7 @@ namespace JalneTec
                     s = new Sample();
                     s.index1 = lastzone;
                     s.index2 = zone;
-                    s.value = pressurestats.min;
+                    s.value = accelstats.min;
                     acmin.Add(s);
                 }
                 if (gyrostats.amount > 0 && gyrostats.variance > 0)

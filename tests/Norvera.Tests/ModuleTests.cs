@@ -1,0 +1,156 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace JalneTec.Tests
+{
+    public class ModuleTests
+    {
+        private static JObject NoSettings = null;
+
+        private static JObject TrainFuzzy(JObject record, string userAgent, Func<Random, JArray> field, int times)
+        {
+            Random random = new Random(11);
+            for (int i = 0; i < times; i++)
+            {
+                JObject session = Samples.Session(userAgent, field(random));
+                record = new NorveraFuzzy().Train(record, ref session, ref NoSettings);
+            }
+            return record;
+        }
+
+        private static JObject MatchTarget(NorveraSenseModule module, JObject record, JArray data, string userAgent)
+        {
+            JObject session = module.Match(ref record, data, null, userAgent, Samples.Ts, "10.1.2.3", ref NoSettings);
+            return (JObject)session["data"][0]["targets"][0];
+        }
+
+        [Fact]
+        public void DesktopTextProfileScoresItsOwnRhythmAboveAnotherOne()
+        {
+            JObject record = TrainFuzzy(new JObject(), Samples.DesktopAgent, r => Samples.Password(Samples.Press, Samples.Flight, r), 12);
+            Assert.Contains(record.Value<JArray>("data"), e => e.Value<string>("target") == "password" && e.Value<long>("updates") == 12);
+
+            Random random = new Random(5);
+            JObject own = MatchTarget(new NorveraFuzzy(), record, Samples.Password(Samples.Press, Samples.Flight, random), Samples.DesktopAgent);
+            JObject other = MatchTarget(new NorveraFuzzy(), record, Samples.Password(Samples.OtherPress, Samples.OtherFlight, random), Samples.DesktopAgent);
+            Assert.True(own.Value<bool>("isTrained"));
+            Assert.True(own.Value<double>("score") > 0.9);
+            Assert.True(other.Value<double>("score") < 0.1);
+            Assert.True(own.Value<double>("confidence") > 0.5);
+        }
+
+        [Fact]
+        public void UntrainedFieldGetsNeutralScore()
+        {
+            JObject target = MatchTarget(new NorveraFuzzy(), new JObject(), Samples.Password(Samples.Press, Samples.Flight, new Random(1)), Samples.DesktopAgent);
+            Assert.Equal(0.5, target.Value<double>("score"));
+            Assert.Equal(0, target.Value<double>("confidence"));
+            Assert.False(target.Value<bool>("isTrained"));
+        }
+
+        [Fact]
+        public void MouseAndTouchFieldsAreScoredByTheirPresets()
+        {
+            JObject mouseRecord = TrainFuzzy(new JObject(), Samples.DesktopAgent, Samples.Mouse, 6);
+            JObject mouse = MatchTarget(new NorveraFuzzy(), mouseRecord, Samples.Mouse(new Random(2)), Samples.DesktopAgent);
+            Assert.Equal("mouse", mouse.Value<string>("target"));
+            Assert.True(mouse.Value<double>("confidence") > 0);
+            Assert.NotEqual(0.5, mouse.Value<double>("score"));
+
+            JObject touchRecord = TrainFuzzy(new JObject(), Samples.MobileAgent, Samples.Touch, 6);
+            JObject touch = MatchTarget(new NorveraFuzzy(), touchRecord, Samples.Touch(new Random(2)), Samples.MobileAgent);
+            Assert.Equal("touch", touch.Value<string>("target"));
+            Assert.True(touch.Value<double>("confidence") > 0);
+            Assert.NotEqual(0.5, touch.Value<double>("score"));
+
+            // Pointer data that is not in touch format is read as mouse data on a phone too.
+            JObject phoneMouseRecord = TrainFuzzy(new JObject(), Samples.MobileAgent, Samples.Mouse, 6);
+            JObject phoneMouse = MatchTarget(new NorveraFuzzy(), phoneMouseRecord, Samples.Mouse(new Random(2)), Samples.MobileAgent);
+            Assert.Equal("touch", phoneMouse.Value<string>("target"));
+            Assert.True(phoneMouse.Value<double>("confidence") > 0);
+        }
+
+        [Fact]
+        public void BotDetectorFlagsIdenticalKeyTimingsButNotHumanOnes()
+        {
+            JArray robot = new JArray { Samples.Field("f", "user", Samples.Secret, new[] { 100 }, new[] { 150 }, new Random(1), 0) };
+            JArray human = Samples.Password(Samples.Press, Samples.Flight, new Random(1));
+            Assert.True(MatchTarget(new NorveraBotDetector(), new JObject(), robot, Samples.DesktopAgent).Value<bool>("isBot"));
+            Assert.False(MatchTarget(new NorveraBotDetector(), new JObject(), human, Samples.DesktopAgent).Value<bool>("isBot"));
+        }
+
+        [Fact]
+        public void BotDetectorFlagsMouseMovedInEvenStepsButNotAHand()
+        {
+            JArray moves = new JArray { new JArray("t", "login", 0) };
+            for (int i = 0; i < 20; i++)
+            {
+                moves.Add(new JArray("mm", 100 + 10 * i, 100 + 5 * i, 1000 + 16 * i));
+            }
+            JArray robot = new JArray { new JArray("c", moves) };
+            Assert.True(MatchTarget(new NorveraBotDetector(), new JObject(), robot, Samples.DesktopAgent).Value<bool>("isBot"));
+            Assert.False(MatchTarget(new NorveraBotDetector(), new JObject(), Samples.Mouse(new Random(4)), Samples.DesktopAgent).Value<bool>("isBot"));
+        }
+
+        [Fact]
+        public void DeviceDetectionFlagsADeviceIdThatDiffersFromTheTrainedOne()
+        {
+            JObject known = JObject.Parse("{\"screen\": \"1920x1080\", \"cores\": 8, \"touch\": false, \"fonts\": [\"Arial\", \"Calibri\"]}");
+            JObject record = new JObject();
+            JObject first = new NorveraDeviceDetection().Match(ref record, new JArray { new JArray("di", known) }, null, Samples.DesktopAgent, Samples.Ts, "10.1.2.3", ref NoSettings);
+            Assert.False(first.Value<bool>("deviceChanged"));
+            record = new NorveraDeviceDetection().Train(record, ref first, ref NoSettings);
+
+            JObject same = new NorveraDeviceDetection().Match(ref record, new JArray { new JArray("di", known) }, null, Samples.DesktopAgent, Samples.Ts, "10.1.2.3", ref NoSettings);
+            Assert.False(same.Value<bool>("deviceChanged"));
+            Assert.Equal(1.0, same.Value<double>("deviceScore"));
+
+            JObject changed = (JObject)known.DeepClone();
+            changed["screen"] = "1280x800";
+            changed["cores"] = 4;
+            JObject other = new NorveraDeviceDetection().Match(ref record, new JArray { new JArray("di", changed) }, null, Samples.DesktopAgent, Samples.Ts, "10.1.2.3", ref NoSettings);
+            Assert.True(other.Value<bool>("deviceChanged"));
+            Assert.Equal(new[] { 2 }, other.Value<JArray>("deviceDesc").Values<int>().ToArray());
+        }
+
+        [Fact]
+        public void DataIntegrityReportsAFieldWithFewerKeysThanExpected()
+        {
+            JObject session = new JObject { { "data", new JArray { new JObject { { "date", (long)(Samples.Ts - NorveraFuzzy.EPOCH).TotalMilliseconds } } } } };
+            JArray data = Samples.Password(Samples.Press, Samples.Flight, new Random(1));
+            data.Add(new JArray("w", new JArray { new JObject { { "password", 10 } } }, "login"));
+            JObject record = new JObject();
+            session = new NorveraDataIntegrityModule().Match(ref record, data, session, Samples.DesktopAgent, Samples.Ts, "10.1.2.3", ref NoSettings);
+            JObject target = ModuleFunctions.findTarget(session["data"][0].Value<JArray>("targets"), "password");
+            Assert.True(target.Value<bool>("diError"));
+            Assert.Equal(new[] { 4 }, target.Value<JArray>("diDesc").Values<int>().ToArray());
+            Assert.True(session.Value<bool>("diError"));
+
+            data[1][1][0]["password"] = 8;
+            JObject exact = new JObject { { "data", new JArray { new JObject { { "date", (long)(Samples.Ts - NorveraFuzzy.EPOCH).TotalMilliseconds } } } } };
+            exact = new NorveraDataIntegrityModule().Match(ref record, data, exact, Samples.DesktopAgent, Samples.Ts, "10.1.2.3", ref NoSettings);
+            Assert.False(exact.Value<bool>("diError"));
+        }
+
+        [Fact]
+        public void UserAgentMapIsTriedBeforeTheDefaultsAndIgnoresCase()
+        {
+            JArray map = JArray.Parse("[{\"pattern\": \"pixel 8\", \"type\": \"TABLET\"}]");
+            Assert.Equal("TABLET", UserAgentParser.GetType(Samples.MobileAgent, map));
+            Assert.Equal("ANDROID", UserAgentParser.GetType(Samples.MobileAgent, null));
+            Assert.Equal("IPHONE", UserAgentParser.GetType("Mozilla/5.0 (iPhone; CPU iPhone OS 17_0 like Mac OS X) Mobile/15E148", null));
+            Assert.Equal("DESKTOP", UserAgentParser.GetType(Samples.DesktopAgent, map));
+            Assert.Equal("DESKTOP", UserAgentParser.GetType(null, map));
+        }
+
+        [Fact]
+        public void DeviceIdHashIsMurmurHash3()
+        {
+            Assert.Equal(0x248bfa47L, HmacCalculator.murmurhash3_x86_32("hello"));
+            Assert.Equal(0x2e4ff723L, HmacCalculator.murmurhash3_x86_32("The quick brown fox jumps over the lazy dog"));
+            Assert.Equal(0L, HmacCalculator.murmurhash3_x86_32(""));
+        }
+    }
+}
