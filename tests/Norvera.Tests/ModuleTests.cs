@@ -134,6 +134,98 @@ namespace JalneTec.Tests
             Assert.False(exact.Value<bool>("diError"));
         }
 
+        private static JObject MatchSession(NorveraSenseModule module, JObject record, JArray data, JObject session, string ip, DateTime ts)
+        {
+            return module.Match(ref record, data, session, Samples.DesktopAgent, ts, ip, ref NoSettings);
+        }
+
+        [Fact]
+        public void IpDetectionRatesAnAddressByTheLeadingPartsItSharesWithTrainedOnes()
+        {
+            JArray data = Samples.Password(Samples.Press, Samples.Flight, new Random(1));
+            JObject first = MatchSession(new NorveraIPDetection(), new JObject(), data, null, "10.1.2.3", Samples.Ts);
+            Assert.False(first.Value<bool>("ipChanged"));
+            Assert.Equal(0, first.Value<double>("ipSeverity"));
+            JObject record = new NorveraIPDetection().Train(new JObject(), ref first, ref NoSettings);
+            record = new NorveraIPDetection().Train(record, ref first, ref NoSettings);
+            Assert.Equal(new[] { "10.1.2.3" }, record.Value<JArray>("ipAddresses").Values<string>().ToArray());
+
+            Assert.False(MatchSession(new NorveraIPDetection(), record, data, null, "10.1.2.3", Samples.Ts).Value<bool>("ipChanged"));
+            Assert.Equal(0.25, MatchSession(new NorveraIPDetection(), record, data, null, "10.1.2.9", Samples.Ts).Value<double>("ipSeverity"));
+            Assert.Equal(0.5, MatchSession(new NorveraIPDetection(), record, data, null, "10.1.7.7", Samples.Ts).Value<double>("ipSeverity"));
+            Assert.Equal(1, MatchSession(new NorveraIPDetection(), record, data, null, "2001:db8::1", Samples.Ts).Value<double>("ipSeverity"));
+
+            // The session keeps the largest severity, and the flag stays once set.
+            JObject session = MatchSession(new NorveraIPDetection(), record, data, null, "172.16.0.1", Samples.Ts);
+            Assert.Equal(1, session["data"][0].Value<double>("ipSeverity"));
+            session = MatchSession(new NorveraIPDetection(), record, data, session, "10.1.2.3", Samples.Ts.AddMinutes(1));
+            Assert.True(session.Value<bool>("ipChanged"));
+            Assert.Equal(1, session.Value<double>("ipSeverity"));
+            Assert.False(session["data"][1].Value<bool>("ipChanged"));
+        }
+
+        private static JArray Typed(string name, params int[] keys)
+        {
+            return new JArray { Samples.Field("f", name, keys, Samples.Press, Samples.Flight, new Random(1), 5) };
+        }
+
+        [Fact]
+        public void SoftInputFlagsAFieldThatBreaksTheTrainedTabAndNumpadHabit()
+        {
+            int[] topRow = { 49, 50, 51, 52, 9 };
+            int[] numpad = { 97, 98, 99, 100 };
+            JObject record = new JObject();
+            for (int i = 0; i < 5; i++)
+            {
+                JObject trained = MatchSession(new NorveraSoftInputDetector(), record, Typed("pin", topRow), null, "10.1.2.3", Samples.Ts);
+                Assert.False(trained.Value<bool>("numpadAnomaly"));
+                record = new NorveraSoftInputDetector().Train(record, ref trained, ref NoSettings);
+                // A session trained again is not counted twice.
+                record = new NorveraSoftInputDetector().Train(record, ref trained, ref NoSettings);
+            }
+            Assert.Equal(5, record["softInput"]["pin"].Value<int>("fields"));
+
+            JObject session = MatchSession(new NorveraSoftInputDetector(), record, Typed("pin", numpad), null, "10.1.2.3", Samples.Ts);
+            JObject target = (JObject)session["data"][0]["targets"][0];
+            Assert.True(target.Value<bool>("numpadUsed"));
+            Assert.Equal(0, target.Value<double>("numpadRatio"));
+            Assert.True(target.Value<bool>("numpadAnomaly"));
+            Assert.True(target.Value<bool>("tabAnomaly"));
+            Assert.Equal(1, target.Value<double>("tabRatio"));
+            Assert.True(session.Value<bool>("numpadAnomaly"));
+            Assert.True(session.Value<bool>("tabAnomaly"));
+
+            JObject habit = MatchSession(new NorveraSoftInputDetector(), record, Typed("pin", topRow), null, "10.1.2.3", Samples.Ts);
+            Assert.False(habit.Value<bool>("numpadAnomaly"));
+            Assert.False(habit.Value<bool>("tabAnomaly"));
+
+            // A field without digits carries no numpad values.
+            JObject letters = MatchSession(new NorveraSoftInputDetector(), record, Typed("user", 65, 66, 67), null, "10.1.2.3", Samples.Ts);
+            Assert.Null(letters["data"][0]["targets"][0]["numpadUsed"]);
+            Assert.Null(letters["data"][0]["targets"][0]["tabRatio"]);
+        }
+
+        [Fact]
+        public void UserIntegrityFollowsTheTypingScoresItWasTrainedWith()
+        {
+            JObject session = JObject.Parse("{\"data\": [{\"score\": 0.9, \"confidence\": 0.5}, {\"score\": 0.3, \"confidence\": 1.5}, {\"score\": 0.5, \"confidence\": 0}]}");
+            JObject record = new NorveraUserIntegrityModule().Train(new JObject(), ref session, ref NoSettings);
+            record = new NorveraUserIntegrityModule().Train(record, ref session, ref NoSettings);
+            JObject entry = (JObject)record["userIntegrity"][0];
+            Assert.Equal(0.45, entry.Value<double>("uiScore"), 6);
+            Assert.Equal(2.0, entry.Value<double>("uiWeight"), 6);
+            Assert.Equal(0.2, entry.Value<double>("uiConfidence"), 6);
+
+            JObject next = JObject.Parse("{\"data\": [{\"score\": 0.95, \"confidence\": 2}]}");
+            record = new NorveraUserIntegrityModule().Train(record, ref next, ref NoSettings);
+            Assert.Equal(0.7, record["userIntegrity"][0].Value<double>("uiScore"), 6);
+
+            JObject matched = MatchSession(new NorveraUserIntegrityModule(), record, new JArray(), null, "10.1.2.3", Samples.Ts);
+            Assert.Equal(0.7, matched.Value<double>("uiScore"), 6);
+            Assert.Equal(0.4, matched.Value<double>("uiConfidence"), 6);
+            Assert.Null(MatchSession(new NorveraUserIntegrityModule(), new JObject(), new JArray(), null, "10.1.2.3", Samples.Ts)["uiScore"]);
+        }
+
         [Fact]
         public void UserAgentMapIsTriedBeforeTheDefaultsAndIgnoresCase()
         {
