@@ -470,7 +470,7 @@ namespace JalneTec
             {
                 usermap = moduleObj.Value<JArray>("userAgentMap");
             }
-            res.Device = UserAgentParser.GetType(userAgent, UserAgentParser.types); 
+            res.Device = UserAgentParser.GetType(userAgent, usermap);
 
             // An empty input record was replaced above by the fresh record text, so a new record
             // that no module touched is not reported as changed.
