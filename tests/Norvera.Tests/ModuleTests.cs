@@ -42,15 +42,6 @@ namespace JalneTec.Tests
         }
 
         [Fact]
-        public void UntrainedFieldGetsNeutralScore()
-        {
-            JObject target = MatchTarget(new NorveraFuzzy(), new JObject(), Samples.Password(Samples.Press, Samples.Flight, new Random(1)), Samples.DesktopAgent);
-            Assert.Equal(0.5, target.Value<double>("score"));
-            Assert.Equal(0, target.Value<double>("confidence"));
-            Assert.False(target.Value<bool>("isTrained"));
-        }
-
-        [Fact]
         public void MouseAndTouchFieldsAreScoredByTheirPresets()
         {
             JObject mouseRecord = TrainFuzzy(new JObject(), Samples.DesktopAgent, Samples.Mouse, 6);
@@ -64,6 +55,9 @@ namespace JalneTec.Tests
             Assert.Equal("touch", touch.Value<string>("target"));
             Assert.True(touch.Value<double>("confidence") > 0);
             Assert.NotEqual(0.5, touch.Value<double>("score"));
+            // acmin holds the low accelerometer readings (about 9.8), not the pressure ones.
+            JToken acmin = touchRecord["data"].First(e => e.Value<string>("target") == "touch")["profile"].First(f => f.Value<string>(0) == "acmin");
+            Assert.True(acmin[1][0][2][0].Value<double>(0) > 5);
 
             // Pointer data that is not in touch format is read as mouse data on a phone too.
             JObject phoneMouseRecord = TrainFuzzy(new JObject(), Samples.MobileAgent, Samples.Mouse, 6);

@@ -83,6 +83,9 @@ namespace JalneTec.Tests
             Assert.Contains(entries, e => e.Value<string>("target") == "password" && e.Value<long>("updates") == 1);
             Assert.Equal(1, Match(Password(Samples.Press, Samples.Flight, new Random(2)), null, result.UserRecord, Samples.DesktopAgent, Samples.Ts, Ip, null).Results[0].Updates);
 
+            // The device comes from the settings' user-agent map, as in Match.
+            string map = "{\"userAgentMap\": [{\"pattern\": \"windows nt\", \"type\": \"TABLET\"}]}";
+            Assert.Equal("TABLET", Train(Password(Samples.Press, Samples.Flight, new Random(1)), null, null, Samples.DesktopAgent, map).Device);
             Assert.Throws<NorveraInternalException>(() => Train("", null, null, Samples.DesktopAgent, null));
         }
 
