@@ -3515,10 +3515,10 @@ namespace JalneTec
 
         /// <summary>
         /// Desktop mouse field. Entries are [tag, x, y, time] with tags "mm"/"0" move, "md"/"1"
-        /// down, "mu"/"2" up, and ["v"/"3", width, height, time] for the viewport; "t" entries are
-        /// ignored. Features added: totalTime, PauseTime (more than one pause), mouse-click
-        /// average, trajectory features averaged over trajectories, and quota. Any exception
-        /// returns true and adds no features.
+        /// down, "mu"/"2" up, and ["v"/"3", width, height, time] for the viewport; a ["t", name,
+        /// time] entry sets the time base to the field's start. Features added: totalTime,
+        /// PauseTime (more than one pause), mouse-click average, trajectory features averaged over
+        /// trajectories, and quota. Any exception returns true and adds no features.
         /// </summary>
         private bool ParseMouse(JArray jsonTimings, ref Profile profile)
         {
@@ -3572,7 +3572,11 @@ namespace JalneTec
                     {
                         field = Convert.ToString(a[0].Value<object>());
                     }
-                    if (!field.Equals("t"))
+                    if (field.Equals("t"))
+                    {
+                        lastTime = a.Value<long>(2);
+                    }
+                    else
                     {
                         if (field.Equals("v") || field.Equals("3"))
                         {
@@ -3580,7 +3584,7 @@ namespace JalneTec
                             phoneHeight = a.Value<int>(2);
                             // Also resets the time base, so the next event's gap is measured from
                             // this entry.
-                            lastTime = a.Value<int>(3);
+                            lastTime = a.Value<long>(3);
                         }
                         else
                         {
@@ -3588,7 +3592,7 @@ namespace JalneTec
                             {
                                 x = (int)a.Value<double>(1);
                                 y = (int)a.Value<double>(2);
-                                time = a.Value<int>(3);
+                                time = a.Value<long>(3);
                                 if (first)
                                 {
                                     first = false;
@@ -3606,20 +3610,19 @@ namespace JalneTec
                             {
                                 x = (int)a.Value<double>(1);
                                 y = (int)a.Value<double>(2);
-                                time = a.Value<int>(3);
+                                time = a.Value<long>(3);
                                 lastMode = 0;
                             }
                             else if (field.Equals("mu") || field.Equals("2"))
                             {
                                 x = (int)a.Value<double>(1);
                                 y = (int)a.Value<double>(2);
-                                time = a.Value<int>(3);
+                                time = a.Value<long>(3);
                                 lastMode = 1;
                             }
 
-                            // The gaps telescope. Without a "v" entry the base is 0 and totalTime
-                            // ends as the last event's timestamp; with one, it is the time since
-                            // that entry.
+                            // The gaps telescope: totalTime ends as the time since the last "t"
+                            // or "v" entry.
                             totalTime += time - lastTime;
                             if (time - lastTime > 100)
                             {

@@ -42,14 +42,8 @@ namespace JalneTec.Tests
         }
 
         [Fact]
-        public void MouseAndTouchFieldsAreScoredByTheirPresets()
+        public void TouchFieldsAreScoredByTheirPresets()
         {
-            JObject mouseRecord = TrainFuzzy(new JObject(), Samples.DesktopAgent, Samples.Mouse, 6);
-            JObject mouse = MatchTarget(new NorveraFuzzy(), mouseRecord, Samples.Mouse(new Random(2)), Samples.DesktopAgent);
-            Assert.Equal("mouse", mouse.Value<string>("target"));
-            Assert.True(mouse.Value<double>("confidence") > 0);
-            Assert.NotEqual(0.5, mouse.Value<double>("score"));
-
             JObject touchRecord = TrainFuzzy(new JObject(), Samples.MobileAgent, Samples.Touch, 6);
             JObject touch = MatchTarget(new NorveraFuzzy(), touchRecord, Samples.Touch(new Random(2)), Samples.MobileAgent);
             Assert.Equal("touch", touch.Value<string>("target"));
@@ -60,8 +54,8 @@ namespace JalneTec.Tests
             Assert.True(acmin[1][0][2][0].Value<double>(0) > 5);
 
             // Pointer data that is not in touch format is read as mouse data on a phone too.
-            JObject phoneMouseRecord = TrainFuzzy(new JObject(), Samples.MobileAgent, Samples.Mouse, 6);
-            JObject phoneMouse = MatchTarget(new NorveraFuzzy(), phoneMouseRecord, Samples.Mouse(new Random(2)), Samples.MobileAgent);
+            JObject phoneMouseRecord = TrainFuzzy(new JObject(), Samples.MobileAgent, r => Samples.Mouse(r, 0), 6);
+            JObject phoneMouse = MatchTarget(new NorveraFuzzy(), phoneMouseRecord, Samples.Mouse(new Random(2), 0), Samples.MobileAgent);
             Assert.Equal("touch", phoneMouse.Value<string>("target"));
             Assert.True(phoneMouse.Value<double>("confidence") > 0);
         }
@@ -78,14 +72,8 @@ namespace JalneTec.Tests
         [Fact]
         public void BotDetectorFlagsMouseMovedInEvenStepsButNotAHand()
         {
-            JArray moves = new JArray { new JArray("t", "login", 0) };
-            for (int i = 0; i < 20; i++)
-            {
-                moves.Add(new JArray("mm", 100 + 10 * i, 100 + 5 * i, 1000 + 16 * i));
-            }
-            JArray robot = new JArray { new JArray("c", moves) };
-            Assert.True(MatchTarget(new NorveraBotDetector(), new JObject(), robot, Samples.DesktopAgent).Value<bool>("isBot"));
-            Assert.False(MatchTarget(new NorveraBotDetector(), new JObject(), Samples.Mouse(new Random(4)), Samples.DesktopAgent).Value<bool>("isBot"));
+            Assert.True(MatchTarget(new NorveraBotDetector(), new JObject(), Samples.Straight(0, 1), Samples.DesktopAgent).Value<bool>("isBot"));
+            Assert.False(MatchTarget(new NorveraBotDetector(), new JObject(), Samples.Mouse(new Random(4), 0), Samples.DesktopAgent).Value<bool>("isBot"));
         }
 
         [Fact]

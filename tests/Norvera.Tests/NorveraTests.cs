@@ -185,6 +185,28 @@ namespace JalneTec.Tests
         }
 
         [Fact]
+        public void MouseFieldWithBrowserTimesTrainsAndScoresItsOwnStyleAboveAStraightOne()
+        {
+            // Date.now() in a browser: epoch milliseconds.
+            long now = 1773000000000;
+            Random random = new Random(3);
+            string record = null;
+            for (int i = 0; i < 8; i++)
+            {
+                NorveraResult login = Calculate(Samples.Mouse(random, now + 60000 * i).ToString(), null, record, Samples.DesktopAgent, Samples.Ts.AddMinutes(i), Ip, null);
+                Assert.False(login.IsCorrupted);
+                record = login.UserRecord;
+            }
+            Func<JArray, NorveraTargetResult> mouse = sample => Assert.Single(Match(sample.ToString(), null, record, Samples.DesktopAgent, Samples.Ts, Ip, null).Results);
+            NorveraTargetResult own = mouse(Samples.Mouse(new Random(2), now));
+            Assert.Equal(8, own.Updates);
+            Assert.True(own.Score > 0.9 && own.Confidence > 0.5);
+            // The same strokes counted from 0 score alike.
+            Assert.Equal(own.Score, mouse(Samples.Mouse(new Random(2), 0)).Score);
+            Assert.True(mouse(Samples.Straight(now, 5)).Score < 0.1);
+        }
+
+        [Fact]
         public void BotFlagReportsRoboticTyping()
         {
             string robot = new JArray { Samples.Field("f", "password", Samples.Secret, new[] { 100 }, new[] { 150 }, new Random(1), 0) }.ToString();

@@ -42,13 +42,13 @@ namespace JalneTec.Tests
         }
 
         /// <summary>
-        /// ["c", [["t", name, time], ["mm", x, y, time], ...]]: strokes that ease in and out along a
-        /// bend, overshoot and correct, then click, with pauses between them.
+        /// ["c", [["t", name, start], ["mm", x, y, time], ...]]: strokes that ease in and out along
+        /// a bend, overshoot and correct, then click, with pauses between them.
         /// </summary>
-        internal static JArray Mouse(Random random)
+        internal static JArray Mouse(Random random, long start)
         {
-            JArray events = new JArray { new JArray("t", "login", 0) };
-            long t = 1000;
+            JArray events = new JArray { new JArray("t", "login", start) };
+            long t = start + 1000;
             double x = 200, y = 200;
             for (int stroke = 0; stroke < 5; stroke++)
             {
@@ -71,6 +71,24 @@ namespace JalneTec.Tests
                 t += random.Next(70, 160);
                 events.Add(new JArray("mu", x, y, t));
                 t += random.Next(300, 900);
+            }
+            return new JArray { new JArray("c", events) };
+        }
+
+        /// <summary>
+        /// Straight strokes in even steps of the same length and time, with pauses between them.
+        /// </summary>
+        internal static JArray Straight(long start, int strokes)
+        {
+            JArray events = new JArray { new JArray("t", "login", start) };
+            long t = start + 1000;
+            for (int stroke = 0; stroke < strokes; stroke++)
+            {
+                for (int i = 0; i < 20; i++)
+                {
+                    events.Add(new JArray("mm", 100 + 10 * i, 100 + 5 * i, t += 16));
+                }
+                t += 500;
             }
             return new JArray { new JArray("c", events) };
         }
