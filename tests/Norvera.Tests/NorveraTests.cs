@@ -214,12 +214,12 @@ namespace JalneTec.Tests
             Assert.False(Match(Password(Samples.Press, Samples.Flight, new Random(1)), null, null, Samples.DesktopAgent, Samples.Ts, Ip, null, NorveraModule.BOT_DETECTION | NorveraModule.NORVERARAL).IsBot);
         }
 
-        private static Func<Random, string> WithDeviceId(string screen)
+        private static Func<Random, string> WithDeviceId(string screen, long canvas = 1)
         {
             return r =>
             {
                 JArray sample = Samples.Password(Samples.Press, Samples.Flight, r);
-                sample.Add(new JArray("di", new JObject { { "screen", screen }, { "cores", 8 }, { "lang", "fi-FI" } }));
+                sample.Add(new JArray("di", new JObject { { "screen", screen }, { "cores", 8 }, { "lang", "fi-FI" }, { "canvas", canvas } }));
                 return sample.ToString();
             };
         }
@@ -239,6 +239,23 @@ namespace JalneTec.Tests
             NorveraResult agent = Match(WithDeviceId("1920x1080")(new Random(1)), same.SessionData, record, Samples.MobileAgent, Samples.Ts.AddMinutes(1), Ip, null, modules);
             Assert.True(agent.DeviceChanged);
             Assert.Contains(DeviceChangedDescription.DEVICECHANGED_DESC_UA, agent.DeviceChangedDescription);
+        }
+
+        [Fact]
+        public void DeviceFlagStartsAtTheFirstDeviceIdAndLearnsLargeIntegerValuesOnce()
+        {
+            NorveraModule modules = NorveraModule.DEVICE_DETECTION | NorveraModule.NORVERARAL;
+            // The first login carries no device id.
+            string record = Logins(1, modules, r => Password(Samples.Press, Samples.Flight, r));
+            Func<Random, string> device = WithDeviceId("1920x1080", 3405691582);
+            for (int i = 1; i < 4; i++)
+            {
+                NorveraResult login = Calculate(device(new Random(i)), null, record, Samples.DesktopAgent, Samples.Ts.AddMinutes(i), Ip, null, modules);
+                Assert.False(login.DeviceChanged);
+                record = login.UserRecord;
+            }
+            Assert.Single(JObject.Parse(record)["deviceId"]["DESKTOP"]);
+            Assert.True(Match(WithDeviceId("1920x1080", 3735928559)(new Random(1)), null, record, Samples.DesktopAgent, Samples.Ts, Ip, null, modules).DeviceChanged);
         }
 
         [Fact]
