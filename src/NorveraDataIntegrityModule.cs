@@ -409,7 +409,8 @@ namespace JalneTec
 
                 if (pageDefinition != null)    
                 {
-                    definition = pageDefinition.Value<JObject>("input");
+                    // The checks below change a copy, so the caller's page definition stays as it is.
+                    definition = (JObject)pageDefinition.Value<JObject>("input")?.DeepClone();
                 }
             }
 
@@ -454,8 +455,7 @@ namespace JalneTec
                         {
                             target["pdError"] = false;
 
-                            // Matched entries are removed here, and this also changes the stored
-                            // page definition inside moduleSettings.
+                            // Matched entries are removed, so the unmatched ones remain.
                             definition.Remove(key);
                         }
                         else

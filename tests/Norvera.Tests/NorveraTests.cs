@@ -270,17 +270,38 @@ namespace JalneTec.Tests
         }
 
         [Fact]
-        public void DataIntegrityFlagReportsAFieldShorterThanItsIntegrityEntry()
+        public void DataIntegrityLeavesThePageDefinitionsThatTheTypingModuleReads()
         {
-            JArray sample = Samples.Password(Samples.Press, Samples.Flight, new Random(1));
-            sample.Add(new JArray("w", new JArray { new JObject { { "password", 10 } } }, "login"));
-            NorveraResult result = Match(sample.ToString(), null, null, Samples.DesktopAgent, Samples.Ts, Ip, null, NorveraModule.DATA_INTEGRITY | NorveraModule.IP_DETECTION);
-            NorveraTargetResult target = result.Results.Single(t => t.Target == "password");
-            Assert.True(target.DataIntegrityError);
-            Assert.Equal(new[] { DataIntegrityDescription.INTEGRITY_IS_SMALLER }, target.DataIntegrityDescription);
+            string settings = "{\"pageDefinition\": {\"login\": {\"input\": {\"username\": {\"profilemin\": 2}, \"password\": {\"profilemin\": 2}}}}}";
+            Func<int[], Random, string> login = (username, random) =>
+            {
+                JArray sample = Samples.Password(Samples.Press, Samples.Flight, random);
+                sample.Add(Samples.Field("f", "username", username, Samples.Press, Samples.Flight, random, 10));
+                sample.Add(new JArray("w", new JArray { new JObject { { "username", 4 } }, new JObject { { "password", 9 } } }, "login"));
+                return sample.ToString();
+            };
+            string record = null;
+            for (int i = 0; i < 3; i++)
+            {
+                record = Calculate(login(new[] { 85, 83, 69, 82 }, new Random(i)), null, record, Samples.DesktopAgent, Samples.Ts.AddMinutes(i), Ip, settings, NorveraModule.IP_DETECTION | NorveraModule.NORVERARAL).UserRecord;
+            }
+            // A username typed with one other key falls below the recognition ratio that a field
+            // with fewer updates than its profilemin needs.
+            string probe = login(new[] { 85, 83, 69, 88 }, new Random(9));
+            NorveraResult plain = Match(probe, null, record, Samples.DesktopAgent, Samples.Ts, Ip, settings, NorveraModule.IP_DETECTION | NorveraModule.NORVERARAL);
+            NorveraResult checkedToo = Match(probe, null, record, Samples.DesktopAgent, Samples.Ts, Ip, settings, NorveraModule.IP_DETECTION | NorveraModule.NORVERARAL | NorveraModule.DATA_INTEGRITY);
+            Assert.True(plain.IsTrained && checkedToo.IsTrained);
+            Assert.Equal(plain.Score, checkedToo.Score);
+            Assert.Equal(plain.Confidence, checkedToo.Confidence);
+            NorveraTargetResult password = checkedToo.Results.Single(t => t.Target == "password");
+            Assert.True(password.DataIntegrityError);
+            Assert.Equal(new[] { DataIntegrityDescription.INTEGRITY_IS_SMALLER }, password.DataIntegrityDescription);
+            Assert.False(password.PageDefinitionError);
+            Assert.False(checkedToo.Results.Single(t => t.Target == "username").DataIntegrityError);
+
             // Without page definitions every field is a page definition error.
-            Assert.True(target.PageDefinitionError);
-            Assert.Equal(new[] { PageDefinitionDescription.PAGE_DEFINITION_MISSING }, target.PageDefinitionDescription);
+            NorveraResult undefined = Match(probe, null, record, Samples.DesktopAgent, Samples.Ts, Ip, null, NorveraModule.IP_DETECTION | NorveraModule.DATA_INTEGRITY);
+            Assert.Equal(new[] { PageDefinitionDescription.PAGE_DEFINITION_MISSING }, undefined.Results.Single(t => t.Target == "password").PageDefinitionDescription);
         }
 
         [Fact]
