@@ -34,12 +34,19 @@ namespace JalneTec
                 in_session = new JObject();
             }
 
-            JArray userIntegrity = in_user_record == null ? null : in_user_record.Value<JArray>("userIntegrity");
-            JObject entry = userIntegrity != null && userIntegrity.Count > 0 ? userIntegrity[0] as JObject : null;
-            if (entry != null)
+            try
             {
-                in_session["uiScore"] = entry.Value<double>("uiScore");
-                in_session["uiConfidence"] = entry.Value<double>("uiConfidence");
+                JArray userIntegrity = in_user_record == null ? null : in_user_record.Value<JArray>("userIntegrity");
+                JObject entry = userIntegrity != null && userIntegrity.Count > 0 ? userIntegrity[0] as JObject : null;
+                if (entry != null)
+                {
+                    in_session["uiScore"] = entry.Value<double>("uiScore");
+                    in_session["uiConfidence"] = entry.Value<double>("uiConfidence");
+                }
+            }
+            catch (Exception)
+            {
+                // eat the exception
             }
 
             return in_session;
