@@ -4,8 +4,9 @@ using System.Collections.Generic;
 namespace JalneTec
 {
     /// <summary>
-    /// Holds the tuning for one feature of the typing check. Instances are only built by
-    /// GetDesktopMode and are read elsewhere by their id.
+    /// Holds the tuning for one feature of a field's check. Instances are built by the preset
+    /// lists, one per device and field kind (GetDesktopMode, GetDesktopMouse, GetMobileText and
+    /// the others of this partial class), and are read elsewhere by their id.
     /// </summary>
     partial class FeatureSettings
     {

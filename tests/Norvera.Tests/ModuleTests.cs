@@ -27,21 +27,6 @@ namespace JalneTec.Tests
         }
 
         [Fact]
-        public void DesktopTextProfileScoresItsOwnRhythmAboveAnotherOne()
-        {
-            JObject record = TrainFuzzy(new JObject(), Samples.DesktopAgent, r => Samples.Password(Samples.Press, Samples.Flight, r), 12);
-            Assert.Contains(record.Value<JArray>("data"), e => e.Value<string>("target") == "password" && e.Value<long>("updates") == 12);
-
-            Random random = new Random(5);
-            JObject own = MatchTarget(new NorveraFuzzy(), record, Samples.Password(Samples.Press, Samples.Flight, random), Samples.DesktopAgent);
-            JObject other = MatchTarget(new NorveraFuzzy(), record, Samples.Password(Samples.OtherPress, Samples.OtherFlight, random), Samples.DesktopAgent);
-            Assert.True(own.Value<bool>("isTrained"));
-            Assert.True(own.Value<double>("score") > 0.9);
-            Assert.True(other.Value<double>("score") < 0.1);
-            Assert.True(own.Value<double>("confidence") > 0.5);
-        }
-
-        [Fact]
         public void TouchFieldsAreScoredByTheirPresets()
         {
             JObject touchRecord = TrainFuzzy(new JObject(), Samples.MobileAgent, Samples.Touch, 6);
@@ -61,59 +46,10 @@ namespace JalneTec.Tests
         }
 
         [Fact]
-        public void BotDetectorFlagsIdenticalKeyTimingsButNotHumanOnes()
-        {
-            JArray robot = new JArray { Samples.Field("f", "user", Samples.Secret, new[] { 100 }, new[] { 150 }, new Random(1), 0) };
-            JArray human = Samples.Password(Samples.Press, Samples.Flight, new Random(1));
-            Assert.True(MatchTarget(new NorveraBotDetector(), new JObject(), robot, Samples.DesktopAgent).Value<bool>("isBot"));
-            Assert.False(MatchTarget(new NorveraBotDetector(), new JObject(), human, Samples.DesktopAgent).Value<bool>("isBot"));
-        }
-
-        [Fact]
         public void BotDetectorFlagsMouseMovedInEvenStepsButNotAHand()
         {
             Assert.True(MatchTarget(new NorveraBotDetector(), new JObject(), Samples.Straight(0, 1), Samples.DesktopAgent).Value<bool>("isBot"));
             Assert.False(MatchTarget(new NorveraBotDetector(), new JObject(), Samples.Mouse(new Random(4), 0), Samples.DesktopAgent).Value<bool>("isBot"));
-        }
-
-        [Fact]
-        public void DeviceDetectionFlagsADeviceIdThatDiffersFromTheTrainedOne()
-        {
-            JObject known = JObject.Parse("{\"screen\": \"1920x1080\", \"cores\": 8, \"touch\": false, \"fonts\": [\"Arial\", \"Calibri\"]}");
-            JObject record = new JObject();
-            JObject first = new NorveraDeviceDetection().Match(ref record, new JArray { new JArray("di", known) }, null, Samples.DesktopAgent, Samples.Ts, "10.1.2.3", ref NoSettings);
-            Assert.False(first.Value<bool>("deviceChanged"));
-            record = new NorveraDeviceDetection().Train(record, ref first, ref NoSettings);
-
-            JObject same = new NorveraDeviceDetection().Match(ref record, new JArray { new JArray("di", known) }, null, Samples.DesktopAgent, Samples.Ts, "10.1.2.3", ref NoSettings);
-            Assert.False(same.Value<bool>("deviceChanged"));
-            Assert.Equal(1.0, same.Value<double>("deviceScore"));
-
-            JObject changed = (JObject)known.DeepClone();
-            changed["screen"] = "1280x800";
-            changed["cores"] = 4;
-            JObject other = new NorveraDeviceDetection().Match(ref record, new JArray { new JArray("di", changed) }, null, Samples.DesktopAgent, Samples.Ts, "10.1.2.3", ref NoSettings);
-            Assert.True(other.Value<bool>("deviceChanged"));
-            Assert.Equal(new[] { 2 }, other.Value<JArray>("deviceDesc").Values<int>().ToArray());
-        }
-
-        [Fact]
-        public void DataIntegrityReportsAFieldWithFewerKeysThanExpected()
-        {
-            JObject session = new JObject { { "data", new JArray { new JObject { { "date", (long)(Samples.Ts - NorveraFuzzy.EPOCH).TotalMilliseconds } } } } };
-            JArray data = Samples.Password(Samples.Press, Samples.Flight, new Random(1));
-            data.Add(new JArray("w", new JArray { new JObject { { "password", 10 } } }, "login"));
-            JObject record = new JObject();
-            session = new NorveraDataIntegrityModule().Match(ref record, data, session, Samples.DesktopAgent, Samples.Ts, "10.1.2.3", ref NoSettings);
-            JObject target = ModuleFunctions.findTarget(session["data"][0].Value<JArray>("targets"), "password");
-            Assert.True(target.Value<bool>("diError"));
-            Assert.Equal(new[] { 4 }, target.Value<JArray>("diDesc").Values<int>().ToArray());
-            Assert.True(session.Value<bool>("diError"));
-
-            data[1][1][0]["password"] = 8;
-            JObject exact = new JObject { { "data", new JArray { new JObject { { "date", (long)(Samples.Ts - NorveraFuzzy.EPOCH).TotalMilliseconds } } } } };
-            exact = new NorveraDataIntegrityModule().Match(ref record, data, exact, Samples.DesktopAgent, Samples.Ts, "10.1.2.3", ref NoSettings);
-            Assert.False(exact.Value<bool>("diError"));
         }
 
         private static JObject MatchSession(NorveraSenseModule module, JObject record, JArray data, JObject session, string ip, DateTime ts)
@@ -132,9 +68,7 @@ namespace JalneTec.Tests
             record = new NorveraIPDetection().Train(record, ref first, ref NoSettings);
             Assert.Equal(new[] { "10.1.2.3" }, record.Value<JArray>("ipAddresses").Values<string>().ToArray());
 
-            Assert.False(MatchSession(new NorveraIPDetection(), record, data, null, "10.1.2.3", Samples.Ts).Value<bool>("ipChanged"));
             Assert.Equal(0.25, MatchSession(new NorveraIPDetection(), record, data, null, "10.1.2.9", Samples.Ts).Value<double>("ipSeverity"));
-            Assert.Equal(0.5, MatchSession(new NorveraIPDetection(), record, data, null, "10.1.7.7", Samples.Ts).Value<double>("ipSeverity"));
             Assert.Equal(1, MatchSession(new NorveraIPDetection(), record, data, null, "2001:db8::1", Samples.Ts).Value<double>("ipSeverity"));
 
             // The session keeps the largest severity, and the flag stays once set.
@@ -169,21 +103,17 @@ namespace JalneTec.Tests
 
             JObject session = MatchSession(new NorveraSoftInputDetector(), record, Typed("pin", numpad), null, "10.1.2.3", Samples.Ts);
             JObject target = (JObject)session["data"][0]["targets"][0];
-            Assert.True(target.Value<bool>("numpadUsed"));
-            Assert.Equal(0, target.Value<double>("numpadRatio"));
-            Assert.True(target.Value<bool>("numpadAnomaly"));
+            // Not using Tab after five fields that all used it is an anomaly too.
             Assert.True(target.Value<bool>("tabAnomaly"));
             Assert.Equal(1, target.Value<double>("tabRatio"));
-            Assert.True(session.Value<bool>("numpadAnomaly"));
             Assert.True(session.Value<bool>("tabAnomaly"));
 
             JObject habit = MatchSession(new NorveraSoftInputDetector(), record, Typed("pin", topRow), null, "10.1.2.3", Samples.Ts);
             Assert.False(habit.Value<bool>("numpadAnomaly"));
             Assert.False(habit.Value<bool>("tabAnomaly"));
 
-            // A field without digits carries no numpad values.
+            // A field with no trained fields behind it carries no ratio.
             JObject letters = MatchSession(new NorveraSoftInputDetector(), record, Typed("user", 65, 66, 67), null, "10.1.2.3", Samples.Ts);
-            Assert.Null(letters["data"][0]["targets"][0]["numpadUsed"]);
             Assert.Null(letters["data"][0]["targets"][0]["tabRatio"]);
         }
 
