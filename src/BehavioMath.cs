@@ -45,18 +45,17 @@ namespace JalneTec
                 double xd = p2.x - p1.x;
                 double yd = p2.y - p1.y;
                 double d = euclidianDistance(xd, yd);
-                // Segments shorter than 2 units (l of 0 or 1) add only their start point, so l - 1
-                // below is never zero.
+                // Segments shorter than 2 units (l of 0 or 1) add only their start point.
                 int l = (int)Math.Floor(d);
                 data.Add(new Point(p1.x, p1.y));
                 if (l > 1)
                 {
-                    // Each segment of length l adds l + 1 points in total, and the last one lands
-                    // past p2. For example, with l = 5 the steps are j/4 of the way along: 0.25,
-                    // 0.5, 0.75, 1.0 and 1.25.
-                    for (int j = 1; j <= l; j++)
+                    // Each segment of length l adds l points in total, evenly spaced short of p2,
+                    // which the next segment or the end adds. For example, with l = 5 the steps
+                    // are j/5 of the way along: 0.2, 0.4, 0.6 and 0.8.
+                    for (int j = 1; j < l; j++)
                     {
-                        data.Add(new Point(p1.x + (j * xd) / (l - 1), p1.y + (j * yd) / (l - 1)));
+                        data.Add(new Point(p1.x + (j * xd) / l, p1.y + (j * yd) / l));
                     }
                 }
             }
@@ -616,7 +615,7 @@ namespace JalneTec
         }
 
         /// <summary>
-        /// Multiplies by x[i], not x[k]. The result is stored as (lag, sum).
+        /// Sums the products of the samples i apart. The result is stored as (lag, sum).
         /// </summary>
         internal static List<Point> autoCorrelation(List<Point> x)
         {
@@ -627,7 +626,7 @@ namespace JalneTec
                 double sum = 0.0;
                 for (int k = 0; k < n - i; k++)
                 {
-                    sum += x[i].y * x[i + k].y;
+                    sum += x[k].y * x[k + i].y;
                 }
                 ret.Add(new Point((double)i, sum));
             }

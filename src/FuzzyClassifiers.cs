@@ -141,8 +141,7 @@ namespace JalneTec
                 // With no accepted input, Score is neutral 0.5.
                 if (amount == 0)
                 {
-                    this.probability = 0.5;
-                    return probability;
+                    return 0.5;
                 }
                 else
                 {

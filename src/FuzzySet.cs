@@ -326,7 +326,7 @@ namespace JalneTec {
         tmp2 = Math.Log(lower_bound_target / verticalweight);
         tmpweight = Math.Sqrt(Math.Abs(tmp1 / tmp2));
         rightweight = rightweight * FS_FILTERPART + tmpweight * FS_SAMPLE_PART;
-        variance = variance * FS_FILTERPART + FS_SAMPLE_PART * Math.Sqrt(leftweight) * Math.Sqrt(rightweight);
+        variance = variance * FS_FILTERPART + FS_SAMPLE_PART * leftweight * rightweight;
         samples.Clear();
       }
     }

@@ -237,11 +237,10 @@ namespace JalneTec
             // calculate confidence from bayes and weighted parts
             probability = bayesian_probability;
             weight += c_Weight;
-            // Unlike AddObservation, the length factor here uses only the added classifier's
-            // weight, not the accumulated weight. Example: bayesian 0.7 and weighted 0.8 give
-            // 0.14+0.64 = 0.78, and weight 5 halves this to 0.39.
+            // As in AddObservation, the length factor uses the accumulated weight. Example:
+            // bayesian 0.7 and weighted 0.8 give 0.14+0.64 = 0.78, and weight 5 halves this to 0.39.
             confidence = fixValuation(((bayesian_confidence * NORVERA_CONFIDENCE_BAYESIAN_PART)
-                + (weighted_confidence * NORVERA_CONFIDENCE_WEIGHTED_SUM_PART)) * fixValuation(c_Weight / (double)NORVERA_CONFIDENCE_LENGTH_AMOUNT));
+                + (weighted_confidence * NORVERA_CONFIDENCE_WEIGHTED_SUM_PART)) * fixValuation(weight / (double)NORVERA_CONFIDENCE_LENGTH_AMOUNT));
         }
 
 

@@ -25,8 +25,8 @@ namespace JalneTec
         internal int totalCount;
         internal List<double> valueList = new List<double>();
         internal double binsize;
-        internal int[] histogram = new int[classBins];
-        internal static int classBins = 50;
+        internal int[] histogram;
+        internal int classBins = 50;
         double EPSILON = 0.0001;
 
         internal Statistics()
@@ -44,6 +44,7 @@ namespace JalneTec
             freqAmount = 0;
             lowerFreqAmount = 0;
             freqAmountSet = null;
+            histogram = new int[classBins];
         }
 
         internal Statistics(double percentile10, double percentile90, int bins)
@@ -52,6 +53,7 @@ namespace JalneTec
             this.percentile10 = percentile10;
             this.percentile90 = percentile90;
             classBins = bins;
+            histogram = new int[bins];
             this.histogramStatsSet = true;
         }
 

@@ -11,7 +11,7 @@ namespace JalneTec {
 
 		internal class Stroke {
 			internal double midArea, p20Velocity, midPressure, end2endDirection, xStop, xStart, meanDirection,
-				yStart, averageVelocity, yStop, duration, end2endDistance, distance, p80Velocity, median5sampleVelocity,
+				yStart, averageVelocity, averageAcceleration, yStop, duration, end2endDistance, distance, p80Velocity, median5sampleVelocity,
 				p50Velocity, p20Acceleration, p50Acceleration, p80Acceleration, median5sampleAcceleration, meanResultantLength,
 				distanceRatio, distanceFromEnd2End;
 		}
@@ -24,14 +24,14 @@ namespace JalneTec {
 			private double zReal, zImag, distance;
 
 			internal void addSample(double x, double y, double t, double p, double A) {
-				// Reads this.x[N], which runs past the stored samples. The first sample already
-				// throws here because the lists start empty.
-				double d = BehavioMath.euclidianDistance(x, this.x[N], y, this.y[N]);
+				// Distance, velocity and acceleration are measured from the last stored sample; the
+				// first sample has none.
+				double d = N > 0 ? BehavioMath.euclidianDistance(x, this.x[N - 1], y, this.y[N - 1]) : 0;
 				if (N > 0) {
-					double diff = t - this.t[N];
+					double diff = t - this.t[N - 1];
 					double v = (1 / diff) * d;
 					if (N > 1) {
-						double a = (1 / diff) * (v - this.v[N - 1]);
+						double a = (1 / diff) * (v - this.v[N - 2]);
 						this.a.Add(a);
 					}
 					this.v.Add(v);
@@ -39,17 +39,17 @@ namespace JalneTec {
 
 				double angle = 0;
 				if (x > 0 && y > 0) {
-					angle = Math.Tan(x / y);
+					angle = Math.Atan(x / y);
 				} else if (x > 0 && y < 0) {
-					angle = Math.Tan((y * -1) / x) + (Math.PI / 2);
+					angle = Math.Atan((y * -1) / x) + (Math.PI / 2);
 				} else if (x < 0 && y < 0) {
-					angle = Math.Tan((x * -1) / y * -1) + Math.PI;
+					angle = Math.Atan((x * -1) / y * -1) + Math.PI;
 				} else if (x < 0 && y > 0) {
-					angle = Math.Tan(y / x * -1) + (3 * Math.PI / 2);
+					angle = Math.Atan(y / x * -1) + (3 * Math.PI / 2);
 				}
 
 				zReal += Math.Cos(angle);
-				zReal += Math.Sin(angle);
+				zImag += Math.Sin(angle);
 
 				this.distance += d;
 
@@ -62,9 +62,8 @@ namespace JalneTec {
 			}
 
 			internal bool newGesture(double t) {
-				// A gap is measured from this.t[N], so the check relies on there being N + 1
-				// stored times.
-				if (t - this.t[N] > TIME_BETWEEN_STROKES) {
+				// A gap is measured from the last stored time; an empty gesture has none.
+				if (N > 0 && t - this.t[N - 1] > TIME_BETWEEN_STROKES) {
 					return true;
 				} else {
 					return false;
@@ -89,9 +88,9 @@ namespace JalneTec {
 				Stroke s = new Stroke();
 				s.xStart = x[0];
 				s.yStart = y[0];
-				s.xStop = x[N];
-				s.yStop = y[N];
-				s.duration = t[N] - t[0];
+				s.xStop = x[N - 1];
+				s.yStop = y[N - 1];
+				s.duration = t[N - 1] - t[0];
 
 				v.Sort();
 				s.averageVelocity = BehavioMath.mean(v);
@@ -100,18 +99,17 @@ namespace JalneTec {
 				s.p20Velocity = v[(int)Math.Ceiling((0.2 * N) - 1)];
 				s.p50Velocity = v[(int)Math.Ceiling((0.5 * N) - 1)];
 				s.p80Velocity = v[(int)Math.Ceiling((0.8 * N) - 1)];
-				s.median5sampleVelocity = BehavioMath.median(v.GetRange(N - 6, N - 1));
+				s.median5sampleVelocity = BehavioMath.median(v.GetRange(N - 6, 5));
 
 				a.Sort();
-				s.averageVelocity = BehavioMath.mean(a);
+				s.averageAcceleration = BehavioMath.mean(a);
 				s.p20Acceleration = a[(int)Math.Ceiling((0.2 * N) - 2)];
 				s.p50Acceleration = a[(int)Math.Ceiling((0.5 * N) - 2)];
 				s.p80Acceleration = a[(int)Math.Ceiling((0.8 * N) - 2)];
-				s.median5sampleAcceleration = BehavioMath.median(a.GetRange(N - 7, N - 2));
+				s.median5sampleAcceleration = BehavioMath.median(a.GetRange(N - 7, 5));
 
-				// 1 / (N - 1) is integer division, so it is 0 for any N > 2.
-				s.meanResultantLength = (1 / (N - 1)) * Math.Sqrt(zReal * zReal + zImag * zImag);
-				s.meanDirection = (1 / (N - 1)) * Math.Atan2(zReal, zImag);
+				s.meanResultantLength = (1.0 / (N - 1)) * Math.Sqrt(zReal * zReal + zImag * zImag);
+				s.meanDirection = Math.Atan2(zImag / (N - 1), zReal / (N - 1));
 
 				s.distance = distance;
 				s.end2endDistance = BehavioMath.euclidianDistance(s.xStart, s.xStop, s.yStart, s.yStop);
@@ -157,10 +155,11 @@ namespace JalneTec {
 				double x = 0, y = 0, p = 0, e = 0;
 				foreach (Point point in points) {
 					p += point.pressure * point.pressure;
-					// x and y accumulate pressure-weighted coordinates. They are divided by the
-					// root of the summed squared pressures, not by the summed pressures.
-					x += (x * e + point.pressure * point.x) / (e + 1);
-					y += (y * e + point.pressure * point.y) / (e + 1);
+					// x and y are running averages of the pressure-weighted coordinates. They are
+					// divided by the root of the summed squared pressures, not by the summed
+					// pressures.
+					x = (x * e + point.pressure * point.x) / (e + 1);
+					y = (y * e + point.pressure * point.y) / (e + 1);
 					e++;
 				}
 				p = Math.Sqrt(p);
@@ -256,7 +255,10 @@ namespace JalneTec {
 					double a = (v - lastVelocity) / dt;
 					a = Math.Abs(a);
 					astat.Add(a, Int64.MaxValue);
-					rastat.Add(1 / a, Int64.MaxValue);
+					// Steps at the same speed have no reciprocal.
+					if (a != 0) {
+						rastat.Add(1 / a, Int64.MaxValue);
+					}
 
 					double vdx = (points[i + 1].x - points[i].x) / dt;
 					double vdy = (points[i + 1].y - points[i].y) / dt;

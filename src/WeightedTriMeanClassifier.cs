@@ -103,9 +103,9 @@ namespace JalneTec
             // 1 are stored.
             double weight = testweight * confidence;
 
-            // The probability is stored already scaled by its weight, and the confidence list
-            // holds that weight.
-            this.probabilities.Add(weight * probability);
+            // The probability is stored as it is, as AddClassifier stores a score, and the
+            // confidence list holds the weight.
+            this.probabilities.Add(probability);
             this.confidence.Add(weight);
          
             // The total adds the raw test weight, not the confidence-scaled one.

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Xunit;
 
@@ -65,6 +66,19 @@ namespace JalneTec.Tests
         }
 
         [Fact]
+        public void FuzzySetRebuiltFromItsSamplesScoresBothPartsOnOneScale()
+        {
+            FuzzySet set = new FuzzySet();
+            foreach (double v in new double[] { 98, 103, 100, 97, 102, 101, 99, 104, 96, 100 })
+            {
+                set.Update(v, 0.55, 0.75, 20, 20, 1);
+            }
+            // One weight from the centre the asymmetric part gives exp(-1), and the symmetric part,
+            // whose variance is the product of the weights, about the same.
+            Assert.InRange(set.GetScore(set.average + set.rightweight, 1), 0.3, Math.Exp(-1));
+        }
+
+        [Fact]
         public void FuzzyNetScoresNothingBeforeEnoughObservations()
         {
             FuzzyNet net = new FuzzyNet();
@@ -101,6 +115,7 @@ namespace JalneTec.Tests
         public void WeightedSumClassifierAveragesByWeightAndConfidence()
         {
             WeightedSumClassifier sum = new WeightedSumClassifier();
+            Assert.Equal(0.5, sum.Score);
             sum.AddObservation(new Observation(0.9, 1, 1, "a"));
             sum.AddObservation(new Observation(0.3, 0.5, 2, "b"));
             // A neutral 0.5 and a negative score are dropped.
@@ -113,7 +128,6 @@ namespace JalneTec.Tests
             WeightedSumClassifier outer = new WeightedSumClassifier();
             outer.AddClassifier(sum);
             Assert.Equal(0.6, outer.Score, 6);
-            Assert.Equal(0.5, new WeightedSumClassifier().Score);
         }
     }
 }
