@@ -96,7 +96,7 @@ namespace JalneTec
             double longPress = 0;
             bool isFirst = true;
             long firstTime = 0;
-            long last = 0, lastTime = 0, lastEvent = 0, lastCode = 0;
+            long last = 0, lastTime = 0, lastEvent = -1, lastCode = 0;
             int charCode = 0;
 
             long lastType = -1;
@@ -361,9 +361,9 @@ namespace JalneTec
 
                     long timeDifference = time - lastTime;
                     // A key-down that repeats the previous key-down's code gives no keytiming
-                    // sample. On the first event lastType is -1, so a sample is always taken,
-                    // measured from lastTime 0.
-                    if (type != 0 || lastType != 0 || lastCode != code)
+                    // sample. The first event, while lastType is still -1, has no predecessor and
+                    // gives none either.
+                    if (lastType != -1 && (type != 0 || lastType != 0 || lastCode != code))
                     {
                         //Don't record action events in the typing reference
                         keytiming.addSample(timeDifference);
@@ -377,10 +377,10 @@ namespace JalneTec
                         // Only the latest key-down per code is kept, so a later key-up pairs with
                         // the most recent press of that key.
                         keyDownMap[code] = time;
-                        if (i != 0)
+                        if (lastEvent != -1)
                         {
-                            // Down-to-down interval between successive type 0 events. The event at
-                            // index 0 gives none.
+                            // Down-to-down interval between successive type 0 events. The first
+                            // key-down gives none.
                             keyflight.addSample(time - lastEvent);
                             charCode++;
                         }
@@ -389,9 +389,10 @@ namespace JalneTec
                     }
                     else if (type == 1)
                     {
+                        // A key-up with no recorded key-down is ignored, as on desktop.
                         if (!keyDownMap.TryGetValue(code, out longPress))
                         {
-                            longPress = 0;
+                            continue;
                         }
                         keypress.addSample(time - longPress);
                     }

@@ -74,7 +74,8 @@ namespace JalneTec {
                 return -1;
             }
             double variance = (sumSquared / sampleCount) - (sum / sampleCount) * (sum / sampleCount);
-            return Math.Sqrt(variance);
+            // Rounding can leave the variance of equal values just below zero.
+            return Math.Sqrt(Math.Max(0, variance));
         }
 
         internal bool isBot() {

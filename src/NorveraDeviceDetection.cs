@@ -111,7 +111,8 @@ namespace JalneTec
                                     JToken internalTempToken = null;
                                     if (outerValues != null && outerValues.TryGetValue("userAgent", out internalTempToken))
                                     {
-                                        if (internalTempToken != null)
+                                        // A null or empty agent is ignored, as in the reports.
+                                        if (!string.IsNullOrEmpty(outerValues.Value<string>("userAgent")))
                                         {
                                             uaset.Add(outerValues.Value<string>("userAgent"));
                                         }
@@ -510,24 +511,17 @@ namespace JalneTec
          */
         internal override JObject ResetProfile(string target, string profileType, string deviceType, JObject userRecord)
         {
-            JArray profileIdx = userRecord.Value<JArray>("deviceId");
-            if (profileIdx != null)
+            JObject profileIdx = userRecord.Value<JObject>("deviceId");
+            // The profiles are stored as one list per device type, with no target or field type
+            // of their own, so a list goes only with a reset of every type ("ALL") and every
+            // target (""). "ALL" matches any device type.
+            if (profileIdx != null && profileType.Equals("ALL") && target.Equals(""))
             {
-                // Walking backwards lets RemoveAt run without shifting entries that have not been
-                // visited yet. "ALL" matches any device or type, and an empty target matches any
-                // target.
-                for (int j = profileIdx.Count - 1; j >= 0; j--)
+                foreach (JProperty device in new List<JProperty>(profileIdx.Properties()))
                 {
-                    JObject profSettings = profileIdx.Value<JObject>(j);
-                    if (profSettings.Value<string>("device").Equals(deviceType) || deviceType.Equals("ALL"))
+                    if (device.Name.Equals(deviceType) || deviceType.Equals("ALL"))
                     {
-                        if (profSettings.Value<string>("type").Equals(profileType) || profileType.Equals("ALL"))
-                        {
-                            if (profSettings.Value<string>("target").Equals(target) || target.Equals(""))
-                            {
-                                profileIdx.RemoveAt(j);
-                            }
-                        }
+                        device.Remove();
                     }
                 }
             }

@@ -444,7 +444,8 @@ namespace JalneTec
             {
                 angle += Math.PI * 2.0;
             }
-            return (int)Math.Floor((na / 2.0 + angle) / na);
+            // Angles from 345° wrap round to slot 0.
+            return (int)(Math.Floor((na / 2.0 + angle) / na) % NUMBER_OF_ANGLE_SLOTS);
         }
 
         /// <summary>
@@ -915,7 +916,7 @@ namespace JalneTec
                             // at 4 to 6 and gyroscope at 8 to 10 when the entry is long enough.
                             if (len > 3)
                             {
-                                pres = (long)(time[3].Value<long>() * DOUBLE_TO_LONG_PRECISION_CONSTANT);
+                                pres = (long)(time[3].Value<double>() * DOUBLE_TO_LONG_PRECISION_CONSTANT);
                                 if (pres != 0 && key1 == 0)
                                 {
                                     s = new Sample();
@@ -3354,7 +3355,10 @@ namespace JalneTec
                 s.index1 = lastzone;
                 s.index2 = zone;
                 s.value = (double)speed / (time - starttime);
-                velocity.Add(s);
+                if (!double.IsNaN(s.value) && !double.IsInfinity(s.value))
+                {
+                    velocity.Add(s);
+                }
                 if (pressurestats.amount > 0 && pressurestats.variance > 0)
                 {
                     s = new Sample();
@@ -3699,6 +3703,7 @@ namespace JalneTec
                                 if (AltCalcPyth(x - lastx, y - lasty) > 0)
                                 {
                                     container.points.Add(new Point(x, y, time));
+                                    points.Add(new Point(x, y, time));
                                 }
                             }
                             if (lastMode == 0)

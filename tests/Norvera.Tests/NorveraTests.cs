@@ -86,6 +86,17 @@ namespace JalneTec.Tests
             // The device comes from the settings' user-agent map, as in Match.
             string map = "{\"userAgentMap\": [{\"pattern\": \"windows nt\", \"type\": \"TABLET\"}]}";
             Assert.Equal("TABLET", Train(Password(Samples.Press, Samples.Flight, new Random(1)), null, null, Samples.DesktopAgent, map).Device);
+
+            // A phone's flat entries [upDown, key, time, pressure] keep the fractional pressure.
+            JArray pin = Samples.Field("f", "pin", Samples.Secret, Samples.Press, Samples.Flight, new Random(1), 5);
+            int i = 0;
+            foreach (JArray e in pin[2])
+            {
+                e.Add(0.6 + 0.01 * i++);
+            }
+            JObject phone = JObject.Parse(Train(new JArray { pin }.ToString(), null, null, Samples.MobileAgent, null).UserRecord);
+            JToken pressure = phone["data"].First(e => e.Value<string>("target") == "pin")["profile"].First(f => f.Value<string>(0) == "pressure");
+            Assert.Equal(60000, pressure[1][0][1][0].Value<double>(0));
             Assert.Throws<NorveraInternalException>(() => Train("", null, null, Samples.DesktopAgent, null));
         }
 
@@ -100,6 +111,11 @@ namespace JalneTec.Tests
             Assert.Equal(record, ResetProfile("password", ProfileType.MOVEMENT, DeviceType.DESKTOP, record));
             Assert.Empty(JObject.Parse(ResetProfile(null, ProfileType.ALL, DeviceType.ALL, record)).Value<JArray>("data"));
             Assert.Throws<NorveraParseUserRecordException>(() => ResetProfile("password", ProfileType.ALL, DeviceType.ALL, null));
+
+            // The device module keeps one list of device ids per device type, for no target.
+            JObject devices = JObject.Parse(Logins(2, NorveraModule.DEVICE_DETECTION, WithDeviceId("1920x1080")));
+            Assert.NotEmpty(new NorveraDeviceDetection().ResetProfile("password", "f", "DESKTOP", devices).Value<JObject>("deviceId"));
+            Assert.Empty(new NorveraDeviceDetection().ResetProfile("", "ALL", "DESKTOP", devices).Value<JObject>("deviceId"));
         }
 
         [Fact]
@@ -204,6 +220,35 @@ namespace JalneTec.Tests
             // The same strokes counted from 0 score alike.
             Assert.Equal(own.Score, mouse(Samples.Mouse(new Random(2), 0)).Score);
             Assert.True(mouse(Samples.Straight(now, 5)).Score < 0.1);
+            // Each login gives the average reciprocal acceleration, steps at one speed aside.
+            Func<string, string, JToken> feature = (user, name) => JObject.Parse(user)["data"].First(e => e.Value<string>("target") == "mouse")["profile"].First(f => f.Value<string>(0) == name);
+            Assert.Equal(8, feature(record, "reciprocal_acceleration_average")[1][0][1].Sum(set => set.Value<int>(1)));
+
+            // A stroke heading 5° below the x axis (355°) is filed under direction slot 0.
+            JArray stroke = new JArray { new JArray("t", "login", now) };
+            for (int i = 0; i < 40; i++)
+            {
+                stroke.Add(new JArray("mm", 100 + 20 * i, 500 - 1.75 * i, now + 1000 + 16 * i));
+            }
+            string slotted = Train(new JArray { new JArray("c", stroke) }.ToString(), null, null, Samples.DesktopAgent, null).UserRecord;
+            Assert.Equal(0, feature(slotted, "quota")[1][0].Value<int>(0));
+        }
+
+        /// <summary>
+        /// A phone's text field typed at browser times, after an optional first event.
+        /// </summary>
+        private static bool PhoneBot(JArray first, int[] press, int[] flight)
+        {
+            JArray field = Samples.Field("f", "pin", Samples.Secret, press, flight, new Random(1), 0);
+            if (first != null)
+            {
+                ((JArray)field[2]).Insert(0, first);
+            }
+            foreach (JArray e in field[2])
+            {
+                e[2] = e.Value<long>(2) + 1773000000000;
+            }
+            return Match(new JArray { field }.ToString(), null, null, Samples.MobileAgent, Samples.Ts, Ip, null, NorveraModule.BOT_DETECTION).IsBot;
         }
 
         [Fact]
@@ -212,6 +257,15 @@ namespace JalneTec.Tests
             string robot = new JArray { Samples.Field("f", "password", Samples.Secret, new[] { 100 }, new[] { 150 }, new Random(1), 0) }.ToString();
             Assert.True(Match(robot, null, null, Samples.DesktopAgent, Samples.Ts, Ip, null, NorveraModule.BOT_DETECTION).IsBot);
             Assert.False(Match(Password(Samples.Press, Samples.Flight, new Random(1)), null, null, Samples.DesktopAgent, Samples.Ts, Ip, null, NorveraModule.BOT_DETECTION | NorveraModule.NORVERARAL).IsBot);
+
+            // On a phone no interval is measured from before the first event or key-down, nor to a
+            // key-up without its key-down.
+            Assert.False(PhoneBot(null, Samples.Press, Samples.Flight));
+            int[] varied = { 60, 140, 90, 200, 75, 120, 95, 170 };
+            Assert.True(PhoneBot(new JArray(2, 0, 900), varied, new[] { 300, 302, 299, 301, 300, 303, 298 }));
+            Assert.True(PhoneBot(new JArray(1, 13, 900), new[] { 50 }, Samples.Flight));
+            // Each key pressed 2 or 3 ms after the last one's release, one of them held 2 ms.
+            Assert.True(PhoneBot(null, new[] { 60, 140, 2, 200, 75, 120, 95, 170 }, new[] { 62, 143, 4, 203, 77, 123, 97 }));
         }
 
         private static Func<Random, string> WithDeviceId(string screen, long canvas = 1)
@@ -239,6 +293,10 @@ namespace JalneTec.Tests
             NorveraResult agent = Match(WithDeviceId("1920x1080")(new Random(1)), same.SessionData, record, Samples.MobileAgent, Samples.Ts.AddMinutes(1), Ip, null, modules);
             Assert.True(agent.DeviceChanged);
             Assert.Contains(DeviceChangedDescription.DEVICECHANGED_DESC_UA, agent.DeviceChangedDescription);
+            // A navigator token without a user agent is no second one.
+            JArray token = JArray.Parse(WithDeviceId("1920x1080")(new Random(1)));
+            token.Add(new JArray("m", "n", new JObject { { "userAgent", null } }));
+            Assert.False(Match(token.ToString(), same.SessionData, record, Samples.DesktopAgent, Samples.Ts.AddMinutes(1), Ip, null, modules).DeviceChanged);
         }
 
         [Fact]

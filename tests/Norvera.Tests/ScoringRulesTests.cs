@@ -47,6 +47,7 @@ namespace JalneTec.Tests
             }
             Assert.False(human.isBot());
             Assert.Equal(-1, Checker(1, 1, 2).getStd());
+            Assert.Equal(0, Checker(1, 0.7, 0.7, 0.7, 0.7, 0.7, 0.7).getStd());
         }
 
         [Fact]
