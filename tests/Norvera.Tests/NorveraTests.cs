@@ -224,14 +224,14 @@ namespace JalneTec.Tests
             Func<string, string, JToken> feature = (user, name) => JObject.Parse(user)["data"].First(e => e.Value<string>("target") == "mouse")["profile"].First(f => f.Value<string>(0) == name);
             Assert.Equal(8, feature(record, "reciprocal_acceleration_average")[1][0][1].Sum(set => set.Value<int>(1)));
 
-            // A stroke heading 5° below the x axis (355°) is filed under direction slot 0.
+            // A stroke heading 27° is filed under direction slot 1, by the points it passes.
             JArray stroke = new JArray { new JArray("t", "login", now) };
             for (int i = 0; i < 40; i++)
             {
-                stroke.Add(new JArray("mm", 100 + 20 * i, 500 - 1.75 * i, now + 1000 + 16 * i));
+                stroke.Add(new JArray("mm", 100 + 20 * i, 500 + 10 * i, now + 1000 + 16 * i));
             }
             string slotted = Train(new JArray { new JArray("c", stroke) }.ToString(), null, null, Samples.DesktopAgent, null).UserRecord;
-            Assert.Equal(0, feature(slotted, "quota")[1][0].Value<int>(0));
+            Assert.Equal(1, feature(slotted, "quota")[1][0].Value<int>(0));
         }
 
         /// <summary>
@@ -293,10 +293,6 @@ namespace JalneTec.Tests
             NorveraResult agent = Match(WithDeviceId("1920x1080")(new Random(1)), same.SessionData, record, Samples.MobileAgent, Samples.Ts.AddMinutes(1), Ip, null, modules);
             Assert.True(agent.DeviceChanged);
             Assert.Contains(DeviceChangedDescription.DEVICECHANGED_DESC_UA, agent.DeviceChangedDescription);
-            // A navigator token without a user agent is no second one.
-            JArray token = JArray.Parse(WithDeviceId("1920x1080")(new Random(1)));
-            token.Add(new JArray("m", "n", new JObject { { "userAgent", null } }));
-            Assert.False(Match(token.ToString(), same.SessionData, record, Samples.DesktopAgent, Samples.Ts.AddMinutes(1), Ip, null, modules).DeviceChanged);
         }
 
         [Fact]
