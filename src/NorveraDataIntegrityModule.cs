@@ -323,7 +323,7 @@ namespace JalneTec
                                 JObject input = pageDefinition.Value<JObject>("input");
                                 if (input != null)
                                 { 
-                                    JObject inputObject = input.Value<JObject>(key);
+                                    JObject inputObject = input[key] as JObject;
                                     if (inputObject != null)
                                     {
                                         bool? test = inputObject.Value<bool?>(OPTIONAL);
@@ -482,10 +482,10 @@ namespace JalneTec
                 {
                     foreach (JProperty name in defList)
                     {
-                        var value = definition.Value<JObject>(name.Name);
+                        var value = definition[name.Name] as JObject;
                         // An entry that is not an object, or that has no optional flag, is treated
                         // as required.
-                        if ( ! value.Value<bool>(OPTIONAL) )
+                        if (value == null || ! value.Value<bool>(OPTIONAL) )
                         { 
                             JObject target = ModuleFunctions.findTarget(targets, name.Name);
                             if (target == null)

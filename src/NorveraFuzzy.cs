@@ -4615,7 +4615,8 @@ namespace JalneTec
                                     List<String> props = settings.Properties().Select(p => p.Name).ToList();
                                     foreach (String targetName in props)
                                     {
-                                        JObject targetConfig = settings.Value<JObject>(targetName);
+                                        // An entry that is not an object carries no settings.
+                                        JObject targetConfig = settings[targetName] as JObject ?? new JObject();
                                         String name = targetName;
 
                                         // Settings call the pointer target "movement". It is

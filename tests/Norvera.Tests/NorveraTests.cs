@@ -356,6 +356,15 @@ namespace JalneTec.Tests
             // Without page definitions every field is a page definition error.
             NorveraResult undefined = Match(probe, null, record, Samples.DesktopAgent, Samples.Ts, Ip, null, NorveraModule.IP_DETECTION | NorveraModule.DATA_INTEGRITY);
             Assert.Equal(new[] { PageDefinitionDescription.PAGE_DEFINITION_MISSING }, undefined.Results.Single(t => t.Target == "password").PageDefinitionDescription);
+
+            // Entries given as true, not as objects, carry no settings and are required: an untyped
+            // username is reported, and so is a pin that the page does not list.
+            JArray passwordOnly = Samples.Password(Samples.Press, Samples.Flight, new Random(1));
+            passwordOnly.Add(new JArray("w", new JArray { new JObject { { "password", 8 } }, new JObject { { "username", 4 } } }, "login"));
+            string plainEntries = "{\"pageDefinition\": {\"login\": {\"input\": {\"username\": true, \"pin\": true, \"password\": {}}}}}";
+            NorveraResult required = Match(passwordOnly.ToString(), null, record, Samples.DesktopAgent, Samples.Ts, Ip, plainEntries, NorveraModule.IP_DETECTION | NorveraModule.NORVERARAL | NorveraModule.DATA_INTEGRITY);
+            Assert.Equal(new[] { DataIntegrityDescription.INTEGRITY_IS_MISSING }, required.Results.Single(t => t.Target == "username").DataIntegrityDescription);
+            Assert.Equal(new[] { PageDefinitionDescription.EXPECTED_PAGE_MISSING }, required.Results.Single(t => t.Target == "pin").PageDefinitionDescription);
         }
 
         [Fact]
