@@ -112,7 +112,7 @@ namespace JalneTec
                                     if (outerValues != null && outerValues.TryGetValue("userAgent", out internalTempToken))
                                     {
                                         // A null or empty agent is ignored, as in the reports.
-                                        if (!string.IsNullOrEmpty(outerValues.Value<string>("userAgent")))
+                                        if (!string.IsNullOrEmpty((string)internalTempToken))
                                         {
                                             uaset.Add(outerValues.Value<string>("userAgent"));
                                         }

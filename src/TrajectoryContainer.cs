@@ -26,8 +26,9 @@ namespace JalneTec {
 			internal void addSample(double x, double y, double t, double p, double A) {
 				// Distance, velocity and acceleration are measured from the last stored sample; the
 				// first sample has none.
-				double d = N > 0 ? BehavioMath.euclidianDistance(x, this.x[N - 1], y, this.y[N - 1]) : 0;
+				double d = 0;
 				if (N > 0) {
+					d = BehavioMath.euclidianDistance(x, this.x[N - 1], y, this.y[N - 1]);
 					double diff = t - this.t[N - 1];
 					double v = (1 / diff) * d;
 					if (N > 1) {

@@ -35,8 +35,7 @@ namespace JalneTec.Tests
             Assert.True(touch.Value<double>("confidence") > 0);
             Assert.NotEqual(0.5, touch.Value<double>("score"));
             // acmin holds the low accelerometer readings (about 9.8), not the pressure ones.
-            Func<JObject, JToken> profile = record => record["data"].First(e => e.Value<string>("target") == "touch")["profile"];
-            Func<JObject, JToken> acmin = record => profile(record).First(f => f.Value<string>(0) == "acmin")[1][0][2][0][0];
+            Func<JObject, JToken> acmin = record => Samples.Feature(record, "touch", "acmin")[1][0][2][0][0];
             Assert.True(acmin(touchRecord).Value<double>() > 5);
             // So it does for a slow swipe, which ends only with the field, and a swipe whose points
             // all carry one timestamp gives no velocity.
@@ -52,7 +51,7 @@ namespace JalneTec.Tests
                 return touch;
             }, 1);
             Assert.True(acmin(slow).Value<double>() > 5);
-            Assert.DoesNotContain(profile(slow), f => f.Value<string>(0) == "velocity");
+            Assert.Null(Samples.Feature(slow, "touch", "velocity"));
 
             // Pointer data that is not in touch format is read as mouse data on a phone too.
             JObject phoneMouseRecord = TrainFuzzy(new JObject(), Samples.MobileAgent, r => Samples.Mouse(r, 0), 6);

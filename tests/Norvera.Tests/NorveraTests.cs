@@ -95,7 +95,7 @@ namespace JalneTec.Tests
                 e.Add(0.6 + 0.01 * i++);
             }
             JObject phone = JObject.Parse(Train(new JArray { pin }.ToString(), null, null, Samples.MobileAgent, null).UserRecord);
-            JToken pressure = phone["data"].First(e => e.Value<string>("target") == "pin")["profile"].First(f => f.Value<string>(0) == "pressure");
+            JToken pressure = Samples.Feature(phone, "pin", "pressure");
             Assert.Equal(60000, pressure[1][0][1][0].Value<double>(0));
             Assert.Throws<NorveraInternalException>(() => Train("", null, null, Samples.DesktopAgent, null));
         }
@@ -221,8 +221,7 @@ namespace JalneTec.Tests
             Assert.Equal(own.Score, mouse(Samples.Mouse(new Random(2), 0)).Score);
             Assert.True(mouse(Samples.Straight(now, 5)).Score < 0.1);
             // Each login gives the average reciprocal acceleration, steps at one speed aside.
-            Func<string, string, JToken> feature = (user, name) => JObject.Parse(user)["data"].First(e => e.Value<string>("target") == "mouse")["profile"].First(f => f.Value<string>(0) == name);
-            Assert.Equal(8, feature(record, "reciprocal_acceleration_average")[1][0][1].Sum(set => set.Value<int>(1)));
+            Assert.Equal(8, Samples.Feature(JObject.Parse(record), "mouse", "reciprocal_acceleration_average")[1][0][1].Sum(set => set.Value<int>(1)));
 
             // A stroke heading 27° is filed under direction slot 1, by the points it passes.
             JArray stroke = new JArray { new JArray("t", "login", now) };
@@ -231,7 +230,7 @@ namespace JalneTec.Tests
                 stroke.Add(new JArray("mm", 100 + 20 * i, 500 + 10 * i, now + 1000 + 16 * i));
             }
             string slotted = Train(new JArray { new JArray("c", stroke) }.ToString(), null, null, Samples.DesktopAgent, null).UserRecord;
-            Assert.Equal(1, feature(slotted, "quota")[1][0].Value<int>(0));
+            Assert.Equal(1, Samples.Feature(JObject.Parse(slotted), "mouse", "quota")[1][0].Value<int>(0));
         }
 
         /// <summary>

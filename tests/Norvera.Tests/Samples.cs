@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace JalneTec.Tests
@@ -120,6 +121,14 @@ namespace JalneTec.Tests
                 t += random.Next(200, 600);
             }
             return new JArray { new JArray("c", events) };
+        }
+
+        /// <summary>
+        /// The stored feature [name, nodes] of a target's profile in a user record, or null.
+        /// </summary>
+        internal static JToken Feature(JObject record, string target, string name)
+        {
+            return record["data"].First(e => e.Value<string>("target") == target)["profile"].FirstOrDefault(f => f.Value<string>(0) == name);
         }
 
         /// <summary>
