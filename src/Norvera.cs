@@ -184,8 +184,8 @@ namespace JalneTec
 
             if ((modulesFlag & NorveraModule.SOFT_INPUT) == NorveraModule.SOFT_INPUT)
             {
-                NorveraSoftInputDetector msoftInput = new NorveraSoftInputDetector();
-                sessionObj = msoftInput.Match(ref userRecordObj, sampleObj, sessionObj, userAgent, timestamp, ip, ref moduleObj);
+                NorveraSoftInputDetector mSoftInput = new NorveraSoftInputDetector();
+                sessionObj = mSoftInput.Match(ref userRecordObj, sampleObj, sessionObj, userAgent, timestamp, ip, ref moduleObj);
             }
 
             if ((modulesFlag & NorveraModule.USER_INTEGRITY) == NorveraModule.USER_INTEGRITY)
@@ -215,7 +215,7 @@ namespace JalneTec
             {
                 // A missing or null score becomes -1, which keeps "not scored" apart from a real
                 // score of 0. The other keys read as 0 or false when absent.
-                res.Score = sessionObj.Value<double?>("score") == null ? -1 : (double)sessionObj.Value<double?>("score");
+                res.Score = sessionObj.Value<double?>("score") ?? -1;
                 res.Confidence = sessionObj.Value<double>("confidence");
                 res.RecognitionRatio = sessionObj.Value<double>("recognitionRatio");
                 res.IsTrained = sessionObj.Value<bool>("isTrained");
@@ -261,7 +261,7 @@ namespace JalneTec
                             foreach (JObject target in path.Value<JArray>("targets"))
                             {
                                 var targetName = target.Value<string>("target");
-                                var targettype = target.Value<string>("type");
+                                var targetType = target.Value<string>("type");
                                 var score = target.Value<double>("score");
                                 var confidence = target.Value<double>("confidence");
                                 var recRatio = target.Value<double>("recognitionRatio");
@@ -272,7 +272,7 @@ namespace JalneTec
 
 
                                 NorveraTargetResult targetRes = new NorveraTargetResult(targetName,
-                                    targettype, score, confidence, recRatio,training,updates, trained,corrupted, target.Value<bool?>("isProfileCorrupted") ?? false);
+                                    targetType, score, confidence, recRatio,training,updates, trained,corrupted, target.Value<bool?>("isProfileCorrupted") ?? false);
 
                                 targetRes.DataIntegrityError = target.Value<bool>("diError");
                                 JArray diDesc = target.Value<JArray>("diDesc");
@@ -302,11 +302,11 @@ namespace JalneTec
                                 targetRes.NumpadUsed = target.Value<bool>("numpadUsed");
                                 targetRes.NumpadAnomaly= target.Value<bool>("numpadAnomaly");
                                 // -1 marks a ratio that the target does not carry.
-                                targetRes.NumpadRatio = target.Value<double?>("numpadRatio") == null ? -1 : (double)target.Value<double?>("numpadRatio");
+                                targetRes.NumpadRatio = target.Value<double?>("numpadRatio") ?? -1;
 
                                 targetRes.TabUsed = target.Value<bool>("tabUsed");
                                 targetRes.TabAnomaly = target.Value<bool>("tabAnomaly");
-                                targetRes.TabRatio = target.Value<double?>("tabRatio") == null ? -1 : (double)target.Value<double?>("tabRatio");
+                                targetRes.TabRatio = target.Value<double?>("tabRatio") ?? -1;
 
                                 res.Results.Add(targetRes);
                             }
@@ -318,7 +318,7 @@ namespace JalneTec
         }
 
         /// <summary>
-        /// Update norveraur records with a sample.
+        /// Update behaviour records with a sample.
         /// </summary>
         /// <param name="sample">The timing input from the sample. Used when no session is given.</param>
         /// <param name="session">Session data from an earlier call. Can be null.</param>
@@ -443,8 +443,8 @@ namespace JalneTec
 
             if ((modulesFlag & NorveraModule.SOFT_INPUT) == NorveraModule.SOFT_INPUT)
             {
-                NorveraSoftInputDetector msoftInput = new NorveraSoftInputDetector();
-                mUserRecordObj = msoftInput.Train(mUserRecordObj, ref sessionObj, ref moduleObj);
+                NorveraSoftInputDetector mSoftInput = new NorveraSoftInputDetector();
+                mUserRecordObj = mSoftInput.Train(mUserRecordObj, ref sessionObj, ref moduleObj);
             }
 
             if ((modulesFlag & NorveraModule.USER_INTEGRITY) == NorveraModule.USER_INTEGRITY)
@@ -455,22 +455,22 @@ namespace JalneTec
 
             // User-integrity scores come from the first entry of the record's "userIntegrity"
             // array. They keep their defaults when that array is missing or empty.
-            JArray UserIntegrityResults = mUserRecordObj.Value<JArray>("userIntegrity");
-            if (UserIntegrityResults != null && UserIntegrityResults.Count > 0)
+            JArray userIntegrityResults = mUserRecordObj.Value<JArray>("userIntegrity");
+            if (userIntegrityResults != null && userIntegrityResults.Count > 0)
             {
-                res.UserIntegrityScore = UserIntegrityResults.Value<JObject>(0).Value<double>("uiScore");
-                res.UserIntegrityConfidence = UserIntegrityResults.Value<JObject>(0).Value<double>("uiConfidence");
+                res.UserIntegrityScore = userIntegrityResults.Value<JObject>(0).Value<double>("uiScore");
+                res.UserIntegrityConfidence = userIntegrityResults.Value<JObject>(0).Value<double>("uiConfidence");
             }
 
             res.UserRecord = mUserRecordObj.ToString(Newtonsoft.Json.Formatting.None);
             res.SessionData = sessionObj.ToString(Newtonsoft.Json.Formatting.None);
 
-            JArray usermap = null;
+            JArray userAgentMap = null;
             if (moduleObj != null)
             {
-                usermap = moduleObj.Value<JArray>("userAgentMap");
+                userAgentMap = moduleObj.Value<JArray>("userAgentMap");
             }
-            res.Device = UserAgentParser.GetType(userAgent, usermap);
+            res.Device = UserAgentParser.GetType(userAgent, userAgentMap);
 
             // An empty input record was replaced above by the fresh record text, so a new record
             // that no module touched is not reported as changed.
@@ -635,7 +635,7 @@ namespace JalneTec
         }
 
         /// <summary>
-        /// Defines the modes available for resetting the norveraur profile.
+        /// Defines the modes available for resetting the behaviour profile.
         /// </summary>
         public enum ProfileType {
             /// <summary>
