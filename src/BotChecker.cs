@@ -32,8 +32,6 @@ namespace JalneTec
         /// </summary>
         internal static JObject runBotCheck(JArray data, string device, JObject targetObject)
         {
-            BotContainer botCon = new BotContainer();
-            botCon.device = device;
             string type = data[0].Value<string>();
             if (ModuleFunctions.isRelevantType(type))
             {
@@ -71,33 +69,32 @@ namespace JalneTec
         private static JObject findMobileTextBot(JArray jsonTimings, JObject targetObject)
         {
             List<GeneralBotChecker> botCheckers = new List<GeneralBotChecker>();
-            GeneralBotChecker keyflight = new GeneralBotChecker(1, "keyflight", keyflightMinValue);
+            GeneralBotChecker keyflight = new GeneralBotChecker(GeneralBotChecker.SENSCLASS1, "keyflight", keyflightMinValue);
             botCheckers.Add(keyflight);
-            GeneralBotChecker keytiming = new GeneralBotChecker(1, "keytimings", timingMinValue);
+            GeneralBotChecker keytiming = new GeneralBotChecker(GeneralBotChecker.SENSCLASS1, "keytimings", timingMinValue);
             botCheckers.Add(keytiming);
-            GeneralBotChecker keypress = new GeneralBotChecker(0, "keypress", keypressMinValue);
+            GeneralBotChecker keypress = new GeneralBotChecker(GeneralBotChecker.SENSCLASS0, "keypress", keypressMinValue);
             botCheckers.Add(keypress);
-            GeneralBotChecker angle = new GeneralBotChecker(1, "angle");
+            GeneralBotChecker angle = new GeneralBotChecker(GeneralBotChecker.SENSCLASS1, "angle");
             botCheckers.Add(angle);
-            GeneralBotChecker power = new GeneralBotChecker(1, "power");
+            GeneralBotChecker power = new GeneralBotChecker(GeneralBotChecker.SENSCLASS1, "power");
             botCheckers.Add(power);
-            GeneralBotChecker accelerometer = new GeneralBotChecker(1, "ac");
+            GeneralBotChecker accelerometer = new GeneralBotChecker(GeneralBotChecker.SENSCLASS1, "ac");
             botCheckers.Add(accelerometer);
-            GeneralBotChecker gyroscope = new GeneralBotChecker(1, "gy");
+            GeneralBotChecker gyroscope = new GeneralBotChecker(GeneralBotChecker.SENSCLASS1, "gy");
             botCheckers.Add(gyroscope);
-            GeneralBotChecker xbutton = new GeneralBotChecker(1, "xbutton");
+            GeneralBotChecker xbutton = new GeneralBotChecker(GeneralBotChecker.SENSCLASS1, "xbutton");
             botCheckers.Add(xbutton);
-            GeneralBotChecker ybutton = new GeneralBotChecker(1, "ybutton");
+            GeneralBotChecker ybutton = new GeneralBotChecker(GeneralBotChecker.SENSCLASS1, "ybutton");
             botCheckers.Add(ybutton);
-            GeneralBotChecker sequenceTime = new GeneralBotChecker(1, "sequence", sequenceMinValue);
+            GeneralBotChecker sequenceTime = new GeneralBotChecker(GeneralBotChecker.SENSCLASS1, "sequence", sequenceMinValue);
             botCheckers.Add(sequenceTime);
 
             int packetSize = 0;
-            double longPress = 0;
+            double keyDownTime = 0;
             bool isFirst = true;
             long firstTime = 0;
             long last = 0, lastTime = 0, lastEvent = -1, lastCode = 0;
-            int charCode = 0;
 
             long lastType = -1;
 
@@ -142,7 +139,7 @@ namespace JalneTec
                             timing[3].Value<JArray>();
                             containParameters = true;
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
                         }
                     }
@@ -185,9 +182,9 @@ namespace JalneTec
                                 // A 10-element packet throws here and the outer catch skips the
                                 // rest of the event, after its accelerometer sample was already
                                 // added.
-                                xRotationTemp = (long)(jsonTimings[i].Value<JArray>()[8].Value<double>() * DOUBLE_TO_LONG_PRECISION_CONSTANT);
-                                yRotationTemp = (long)(jsonTimings[i].Value<JArray>()[9].Value<double>() * DOUBLE_TO_LONG_PRECISION_CONSTANT);
-                                zRotationTemp = (long)(jsonTimings[i].Value<JArray>()[10].Value<double>() * DOUBLE_TO_LONG_PRECISION_CONSTANT);
+                                xRotationTemp = (long)(timing[8].Value<double>() * DOUBLE_TO_LONG_PRECISION_CONSTANT);
+                                yRotationTemp = (long)(timing[9].Value<double>() * DOUBLE_TO_LONG_PRECISION_CONSTANT);
+                                zRotationTemp = (long)(timing[10].Value<double>() * DOUBLE_TO_LONG_PRECISION_CONSTANT);
                             }
                         }
                     }
@@ -216,14 +213,12 @@ namespace JalneTec
                                     // parameters further down count only on type 1.
                                     if (type == 0)
                                     {
-                                        Double? pressure = null;
-                                        pressure = arrayParameters[1].Value<Double?>();
+                                        Double? pressure = arrayParameters[1].Value<Double?>();
                                         if (pressure == null)
                                         {
                                             continue;
                                         }
                                         pressure = DOUBLE_TO_LONG_PRECISION_CONSTANT * pressure;
-                                        double pressureL = pressure.Value;
 
                                         continue;
                                     }
@@ -234,14 +229,12 @@ namespace JalneTec
                                 {
                                     if (type == 0)
                                     {
-                                        Double? pressureMax = null;
-                                        pressureMax = arrayParameters[1].Value<Double?>();
+                                        Double? pressureMax = arrayParameters[1].Value<Double?>();
                                         if (pressureMax == null)
                                         {
                                             continue;
                                         }
                                         pressureMax = DOUBLE_TO_LONG_PRECISION_CONSTANT * pressureMax;
-                                        double pressureMaxL = pressureMax.Value;
 
                                         continue;
                                     }
@@ -252,14 +245,12 @@ namespace JalneTec
                                 {
                                     if (type == 0)
                                     {
-                                        Double? pressureMin = null;
-                                        pressureMin = arrayParameters[1].Value<Double?>();
+                                        Double? pressureMin = arrayParameters[1].Value<Double?>();
                                         if (pressureMin == null)
                                         {
                                             continue;
                                         }
                                         pressureMin = DOUBLE_TO_LONG_PRECISION_CONSTANT * pressureMin;
-                                        double pressureMinL = pressureMin.Value;
 
                                         continue;
                                     }
@@ -270,14 +261,12 @@ namespace JalneTec
                                 {
                                     if (type == 0)
                                     {
-                                        Double? pressureVar = null;
-                                        pressureVar = arrayParameters[1].Value<Double?>();
+                                        Double? pressureVar = arrayParameters[1].Value<Double?>();
                                         if (pressureVar == null)
                                         {
                                             continue;
                                         }
                                         pressureVar = DOUBLE_TO_LONG_PRECISION_CONSTANT * pressureVar;
-                                        double pressureVarL = pressureVar.Value;
 
                                         continue;
                                     }
@@ -320,7 +309,7 @@ namespace JalneTec
                                         double xa = (arrayParameters[1].Value<Double>() * DOUBLE_TO_LONG_PRECISION_CONSTANT);
                                         double ya = (arrayParameters[2].Value<Double>() * DOUBLE_TO_LONG_PRECISION_CONSTANT);
                                         double za = (arrayParameters[3].Value<Double>() * DOUBLE_TO_LONG_PRECISION_CONSTANT);
-                                        double accelerometerMagnitude = Math.Sqrt(Math.Pow(xa, 2) + Math.Pow(ya, 2) + Math.Pow((double)za, 2));
+                                        double accelerometerMagnitude = Math.Sqrt(Math.Pow(xa, 2) + Math.Pow(ya, 2) + Math.Pow(za, 2));
                                         accelerometer.addSample(accelerometerMagnitude);
                                         continue;
                                     }
@@ -340,7 +329,7 @@ namespace JalneTec
                                         xRotationTemp = (long)(arrayParameters[1].Value<Double>() * DOUBLE_TO_LONG_PRECISION_CONSTANT);
                                         yRotationTemp = (long)(arrayParameters[2].Value<Double>() * DOUBLE_TO_LONG_PRECISION_CONSTANT);
                                         zRotationTemp = (long)(arrayParameters[3].Value<Double>() * DOUBLE_TO_LONG_PRECISION_CONSTANT);
-                                        double gyroscopeMagnitude = Math.Sqrt(Math.Pow(xRotationTemp, 2) + Math.Pow(yRotationTemp, 2) + Math.Pow((double)zRotationTemp, 2));
+                                        double gyroscopeMagnitude = Math.Sqrt(Math.Pow(xRotationTemp, 2) + Math.Pow(yRotationTemp, 2) + Math.Pow(zRotationTemp, 2));
                                         gyroscope.addSample(gyroscopeMagnitude);
                                         continue;
                                     }
@@ -382,7 +371,6 @@ namespace JalneTec
                             // Down-to-down interval between successive type 0 events. The first
                             // key-down gives none.
                             keyflight.addSample(time - lastEvent);
-                            charCode++;
                         }
                         lastCode = code;
                         lastEvent = time;
@@ -390,14 +378,14 @@ namespace JalneTec
                     else if (type == 1)
                     {
                         // A key-up with no recorded key-down is ignored, as on desktop.
-                        if (!keyDownMap.TryGetValue(code, out longPress))
+                        if (!keyDownMap.TryGetValue(code, out keyDownTime))
                         {
                             continue;
                         }
-                        keypress.addSample(time - longPress);
+                        keypress.addSample(time - keyDownTime);
                     }
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                 }
             }
@@ -420,18 +408,18 @@ namespace JalneTec
                 bool checkerIsBot = checker.isBot();
                 if (checkerIsBot)
                 {
-                    botJSON[checker.identifier] = checker.descOutString;
+                    botJSON[checker.identifier] = checker.sampleValues;
                     isBot = true;
                     break;
                 }
                 else if (checker.identifier.Equals("keyflight"))
                 {
-                    double stdZScore = checker.getStd();
+                    double keyflightStd = checker.getStd();
                     // Only a spread strictly between -1 and keyflightMinStd flags the input; a
                     // value of -1 or less never does.
-                    if (stdZScore > -1 && stdZScore < keyflightMinStd)
+                    if (keyflightStd > -1 && keyflightStd < keyflightMinStd)
                     {
-                        botJSON[checker.identifier] = checker.descOutString;
+                        botJSON[checker.identifier] = checker.sampleValues;
                         isBot = true;
                         break;
                     }
@@ -454,7 +442,7 @@ namespace JalneTec
             bool hasLastMouseDown = false;
 
             MouseBotChecker mousebot = new MouseBotChecker();
-            GeneralBotChecker mouseclickbot = new GeneralBotChecker(2, "mouseClick", 5);
+            GeneralBotChecker mouseclickbot = new GeneralBotChecker(GeneralBotChecker.SENSCLASS2, "mouseClick", 5);
 
             for (int i = 0; i < jsonTimings.Count; i++)
             {
@@ -488,13 +476,12 @@ namespace JalneTec
                     }
 
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                 }
             }
 
             bool isBot = false;
-            JObject botJSON = new JObject();
 
             // The click checker is consulted only when the move checker does not flag.
             if (mousebot.isBot())
@@ -519,13 +506,13 @@ namespace JalneTec
         {
             IDictionary<int, long> keyDownMap = new LinkedHashMap<int, long>();
             int lastKeyCode = 0;
-            bool isKeyUpFirst = false;
-            int lastEventCode = -1;
-            long lastKeyEventTime = 0, lastEventTime = 0;
+            bool hasKeyDown = false;
+            int lastEventType = -1;
+            long lastKeyDownTime = 0, lastEventTime = 0;
 
-            GeneralBotChecker buttonReleaseBot = new GeneralBotChecker(1, "keytiming", timingMinValue);
-            GeneralBotChecker buttonPressBot = new GeneralBotChecker(0, "keypress", keypressMinValue);
-            GeneralBotChecker buttonPressureBot = new GeneralBotChecker(1, "keyflight", keyflightMinValue);
+            GeneralBotChecker keytiming = new GeneralBotChecker(GeneralBotChecker.SENSCLASS1, "keytiming", timingMinValue);
+            GeneralBotChecker keypress = new GeneralBotChecker(GeneralBotChecker.SENSCLASS0, "keypress", keypressMinValue);
+            GeneralBotChecker keyflight = new GeneralBotChecker(GeneralBotChecker.SENSCLASS1, "keyflight", keyflightMinValue);
 
 
             long timeFromLast;
@@ -541,17 +528,17 @@ namespace JalneTec
                     timeFromLast = timestamp - lastEventTime;
 
                     // A key-down that repeats the previous down's key gives no gap sample.
-                    if (type != 0 || lastEventCode != 0 || lastKeyCode != keyCode)
+                    if (type != 0 || lastEventType != 0 || lastKeyCode != keyCode)
                     {
                         //Don't record action events in the typing reference
                         if (i > 0)
                         {
                             // Skipped for the first event, which has no predecessor.
-                            buttonReleaseBot.addSample(timeFromLast);
+                            keytiming.addSample(timeFromLast);
                         }
                     }
                     lastEventTime = timestamp;
-                    lastEventCode = type;
+                    lastEventType = type;
 
                     if (type == 0)
                     {
@@ -561,22 +548,22 @@ namespace JalneTec
                         // down's key, and only after a first down has been seen.
                         if (lastKeyCode != keyCode)
                         {
-                            if (isKeyUpFirst)
+                            if (hasKeyDown)
                             {
-                                timeFromLast = timestamp - lastKeyEventTime;
-                                buttonPressureBot.addSample(timeFromLast);
+                                timeFromLast = timestamp - lastKeyDownTime;
+                                keyflight.addSample(timeFromLast);
                             }
                         }
                         lastKeyCode = keyCode;
-                        isKeyUpFirst = true;
+                        hasKeyDown = true;
 
-                        lastKeyEventTime = timestamp;
+                        lastKeyDownTime = timestamp;
 
                     }
                     else if (type == 1)
                     {
-                        long keyPress = 0;
-                        bool success = keyDownMap.TryGetValue(keyCode, out keyPress);
+                        long keyDownTime = 0;
+                        bool success = keyDownMap.TryGetValue(keyCode, out keyDownTime);
                         if (!success)
                         {
                             // An up with no recorded down is ignored; lastEventTime was already
@@ -584,36 +571,35 @@ namespace JalneTec
                             continue;
                         }
 
-                        timeFromLast = timestamp - keyPress;
-                        buttonPressBot.addSample(timeFromLast);
+                        timeFromLast = timestamp - keyDownTime;
+                        keypress.addSample(timeFromLast);
                     }
 
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                 }
             }
 
-            double stdZScore = buttonPressureBot.getStd();
+            double keyflightStd = keyflight.getStd();
 
             bool isBot = false;
-            JObject botJSON = new JObject();
 
             // Checks run in order and stop at the first that flags. The spread test comes last and
             // uses the same -1 to keyflightMinStd range as the mobile check.
-            if (buttonReleaseBot.isBot())
+            if (keytiming.isBot())
             {
                 isBot = true;
             }
-            else if (buttonPressBot.isBot())
+            else if (keypress.isBot())
             {
                 isBot = true;
             }
-            else if (buttonPressureBot.isBot())
+            else if (keyflight.isBot())
             {
                 isBot = true;
             }
-            else if (stdZScore > -1 && stdZScore < keyflightMinStd)
+            else if (keyflightStd > -1 && keyflightStd < keyflightMinStd)
             {
                 isBot = true;
             }

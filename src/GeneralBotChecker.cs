@@ -6,7 +6,7 @@ namespace JalneTec {
 
         internal String identifier;
 
-        internal JArray descOutString = null;
+        internal JArray sampleValues = null;
 
         private double minHumanValue = 0;
         private bool minHumanValueSpecified = false;
@@ -29,7 +29,7 @@ namespace JalneTec {
             this.identifier = identifier;
             this.minHumanValue = minHumanValue;
             this.minHumanValueSpecified = true;
-            this.descOutString = new JArray();
+            this.sampleValues = new JArray();
         }
 
         internal GeneralBotChecker(int sensitivityClass, String identifier) {
@@ -37,7 +37,7 @@ namespace JalneTec {
             this.identifier = identifier;
             this.minHumanValue = 0;
             this.minHumanValueSpecified = false;
-            this.descOutString = new JArray();
+            this.sampleValues = new JArray();
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace JalneTec {
         /// run of 3.
         /// </summary>
         internal void addSample(double value) {
-            descOutString.Add(value);
+            sampleValues.Add(value);
             sum += value;
             sumSquared += value * value;
             sampleCount++;

@@ -136,11 +136,10 @@ namespace JalneTec
                                     targets.Add(target);
                                 }
 
-                                target = JalneTec.BotChecker.runBotCheck(entry, device, target);
+                                target = BotChecker.runBotCheck(entry, device, target);
 
                                 // Once the report is flagged, later targets cannot clear it.
-                                bool? temp = report.Value<bool?>("isBot");
-                                isBot = temp.HasValue ? (bool)temp : false;
+                                isBot = report.Value<bool?>("isBot") ?? false;
                                 if ( !isBot)
                                 {
                                     isBot = target.Value<bool>("isBot");
@@ -150,9 +149,7 @@ namespace JalneTec
                             }
                         }
 
-                        bool? temp2 = in_session.Value<bool?>("isBot");
-                        bool tempIsBot = temp2.HasValue ? (bool)temp2 : false;
-                        if (!tempIsBot)
+                        if (in_session.Value<bool?>("isBot") != true)
                         {
                             in_session["isBot"] = isBot;
                         }

@@ -1,7 +1,0 @@
-namespace JalneTec
-{
-    internal class BotContainer
-    {
-        internal string device;
-    }
-}
