@@ -82,7 +82,7 @@ namespace JalneTec
                         // A session that has been flagged keeps diError true. Later reports add
                         // new codes to the stored diDesc without overwriting it.
                         bool? prevState = in_session.Value<bool?>("diError");
-                        if (prevState == null || !(bool)prevState)
+                        if (prevState != true)
                         { 
                             // if no previous Data Integrity errors in this session
                             // check new Data Integrity Descriptions
@@ -139,7 +139,7 @@ namespace JalneTec
                         // Page definition errors follow the same sticky pattern as data integrity
                         // errors. When there are no new errors the stored pdDesc is left as it is.
                         prevState = in_session.Value<bool?>("pdError");
-                        if (prevState == null || !(bool)prevState)
+                        if (prevState != true)
                         {
                             if (PDErrorsAdded.Count == 0)
                             { 
@@ -326,8 +326,7 @@ namespace JalneTec
                                     JObject inputObject = input[key] as JObject;
                                     if (inputObject != null)
                                     {
-                                        bool? test = inputObject.Value<bool?>(OPTIONAL);
-                                        testOptional = test.HasValue ? (bool)test : false;
+                                        testOptional = inputObject.Value<bool?>(OPTIONAL) ?? false;
                                     }
                                 }
                             }
@@ -387,14 +386,14 @@ namespace JalneTec
 
             if (moduleSettings == null)
             {
-                definitionPages = JObject.Parse("{}");
+                definitionPages = new JObject();
             }
             else
             { 
                 definitionPages = moduleSettings.Value<JObject>("pageDefinition");
                 if (definitionPages == null)
                 {
-                    definitionPages = JObject.Parse("{}");
+                    definitionPages = new JObject();
                 }
             }
 
@@ -528,9 +527,9 @@ namespace JalneTec
         /// <summary>
         /// The overload without descArray records the single descError as the description.
         /// </summary>
-        private void addIntegrityError(string err, string desc, JObject targetObject, int descError, JArray PDErrorsAdded)
+        private void addIntegrityError(string err, string desc, JObject targetObject, int descError, JArray errorsAdded)
         {
-            addIntegrityError(err, desc, targetObject, descError, null, PDErrorsAdded);
+            addIntegrityError(err, desc, targetObject, descError, null, errorsAdded);
         }
 
         /// <summary>
@@ -538,7 +537,7 @@ namespace JalneTec
         /// then records descError once in the running list, which may be null, meaning nothing is
         /// recorded there. A null targetObject only updates the list.
         /// </summary>
-        private void addIntegrityError(string err, string desc, JObject targetObject, int descError, JArray descArray, JArray PDErrorsAdded)
+        private void addIntegrityError(string err, string desc, JObject targetObject, int descError, JArray descArray, JArray errorsAdded)
         {
             if (targetObject != null)
             {
@@ -553,39 +552,37 @@ namespace JalneTec
                 targetObject[desc] = descArray;	                
             }
 
-            if (PDErrorsAdded != null)
+            if (errorsAdded != null)
             {
-                AddIfMissing(PDErrorsAdded, descError);
+                AddIfMissing(errorsAdded, descError);
             }
         }
 
         /// <summary>
         /// Keeps the error list free of duplicates. Items that are not integers compare as -1.
         /// </summary>
-        private void AddIfMissing(JArray ErrorsAdded, int value)
+        private void AddIfMissing(JArray errorsAdded, int value)
         {
-            for (int i = 0; i < ErrorsAdded.Count; i++)
+            for (int i = 0; i < errorsAdded.Count; i++)
             {
-                var tmp = ErrorsAdded.Value<int?>(i);
-                int existing = tmp.HasValue ? (int)tmp : -1;
+                int existing = errorsAdded.Value<int?>(i) ?? -1;
                 if (existing == value)
                 {
                     return;
                 }
             }
-            ErrorsAdded.Add(value);
+            errorsAdded.Add(value);
         }
 
         /// <summary>
         /// True when any code counts as a real integrity error, which is 0 or anything above 2. The
         /// codes 1 and 2 only describe how counts compared.
         /// </summary>
-        private bool checkDIDesc(JArray ErrorsAdded)
+        private bool checkDIDesc(JArray errorsAdded)
         {
-            for (int i = 0; i < ErrorsAdded.Count; i++)
+            for (int i = 0; i < errorsAdded.Count; i++)
             {
-                var tmp = ErrorsAdded.Value<int?>(i);
-                int value = tmp.HasValue ? (int)tmp : -1;
+                int value = errorsAdded.Value<int?>(i) ?? -1;
                 if (value > 2 || value == 0)
                 {
                     return true;
@@ -625,7 +622,6 @@ namespace JalneTec
 
                         if (key != null && values != null)
                         {
-                            int checkFound = 0;
                             // Steps over the values array that was just read, so that the outer
                             // j++ lands on the next key.
                             j++;
@@ -644,8 +640,7 @@ namespace JalneTec
                             int errorStatus = 0;
                             for (int count = 0; count < integrityArray.Count; count++)
                             {
-                                JObject integrityObject = new JObject();
-                                integrityObject = integrityArray.Value<JObject>(count);
+                                JObject integrityObject = integrityArray.Value<JObject>(count);
 
                                 JToken tmp;
                                 if (integrityObject != null && integrityObject.TryGetValue(key, out tmp) && tmp != null)
@@ -700,11 +695,11 @@ namespace JalneTec
             
 		    // A missing or non-integer count becomes -1, so any number of downs is greater and the
 		    // result is 2 unless a paste is seen.
-		    int param = (integrityObject.Value<int?>(key) != null ? (int)integrityObject.Value<int?>(key) : -1);
+		    int expectedDowns = integrityObject.Value<int?>(key) ?? -1;
 			
 		    int result = -1;
 		    bool ctrlPressed = false;
-            bool fail2Status = false;
+            bool pasteFound = false;
 
 		    for(int i=0; i<values.Count; i++) {
 			    JArray value = values.Value<JArray>(i);
@@ -720,11 +715,11 @@ namespace JalneTec
                     // judged on their down count alone.
                     if (type.Equals("f"))
                     {
-                        if ((values.Value<JArray>(i).Value<int>(1) == 17 || // windows
-                              values.Value<JArray>(i).Value<int>(1) == 91 || // os_keycode.cmd cmd key (command key presence might be an indication of fuzzified form input - issue#176)
-                              values.Value<JArray>(i).Value<int>(1) == 93 || // right cmd
-                              values.Value<JArray>(i).Value<int>(1) == 224) && // macintosh
-                              values.Value<JArray>(i).Value<int>(0) == 0) // down
+                        if ((value.Value<int>(1) == 17 || // windows
+                              value.Value<int>(1) == 91 || // os_keycode.cmd cmd key (command key presence might be an indication of fuzzified form input - issue#176)
+                              value.Value<int>(1) == 93 || // right cmd
+                              value.Value<int>(1) == 224) && // macintosh
+                              value.Value<int>(0) == 0) // down
                         {              
 					        ctrlPressed = true;
 
@@ -733,11 +728,11 @@ namespace JalneTec
 					        continue;
 					    }
 
-					    if ((values.Value<JArray>(i).Value<int>(1) == 17 || // windows
-						      values.Value<JArray>(i).Value<int>(1) == 91 || // os_keycode.cmd cmd key (command key presence might be an indication of fuzzified form input - issue#176)
-						      values.Value<JArray>(i).Value<int>(1) == 93 || // right cmd
-						      values.Value<JArray>(i).Value<int>(1) == 224) && // macintosh
-						      values.Value<JArray>(i).Value<int>(0) == 1) // UP
+					    if ((value.Value<int>(1) == 17 || // windows
+						      value.Value<int>(1) == 91 || // os_keycode.cmd cmd key (command key presence might be an indication of fuzzified form input - issue#176)
+						      value.Value<int>(1) == 93 || // right cmd
+						      value.Value<int>(1) == 224) && // macintosh
+						      value.Value<int>(0) == 1) // UP
                         {
                             ctrlPressed = false;
                             continue;
@@ -746,9 +741,9 @@ namespace JalneTec
 					    // Key 86 with the modifier held stops the scan at once, so downs after it
 					    // are not counted. That does not matter, because result 3 wins unless the
 					    // expected count is 0.
-					    if (values.Value<JArray>(i).Value<int>(1) == 86) {
+					    if (value.Value<int>(1) == 86) {
 						    if (ctrlPressed) {
-							    fail2Status = true;
+							    pasteFound = true;
 							    break;
 						    }
 					    }
@@ -757,16 +752,16 @@ namespace JalneTec
 		    }
 		    // The order of these checks sets their priority. A 0 count wins over a paste, and a
 		    // paste wins over any count comparison.
-		    if (param == 0) {
+		    if (expectedDowns == 0) {
 			    result = 0;
 		    }
-		    else if (fail2Status) {
+		    else if (pasteFound) {
 			    result = 3;
 		    }
-		    else if (counter == param) {
+		    else if (counter == expectedDowns) {
 			    result = 1;
 		    }
-		    else if (counter > param) {
+		    else if (counter > expectedDowns) {
 			    result = 2;
 		    }
 		    else {
