@@ -108,11 +108,11 @@ namespace JalneTec
                                 if (moduleValue != null && moduleValue.Equals("n"))
                                 {
                                     JObject outerValues = in_token.Value<JObject>(2);
-                                    JToken internalTempToken = null;
-                                    if (outerValues != null && outerValues.TryGetValue("userAgent", out internalTempToken))
+                                    JToken userAgentToken = null;
+                                    if (outerValues != null && outerValues.TryGetValue("userAgent", out userAgentToken))
                                     {
                                         // A null or empty agent is ignored, as in the reports.
-                                        if (!string.IsNullOrEmpty((string)internalTempToken))
+                                        if (!string.IsNullOrEmpty((string)userAgentToken))
                                         {
                                             uaset.Add(outerValues.Value<string>("userAgent"));
                                         }
@@ -248,10 +248,10 @@ namespace JalneTec
                                 if (typeValue.Equals(DEVICEID))
                                 {
                                     /*Do device id comparison */
-                                    JArray deviceFromDB = deviceEntry.Value<JArray>(dt);
-                                    if (deviceFromDB == null)
+                                    JArray storedProfiles = deviceEntry.Value<JArray>(dt);
+                                    if (storedProfiles == null)
                                     {
-                                        deviceFromDB = new JArray();
+                                        storedProfiles = new JArray();
                                     }
 
                                     JObject deviceIDReport = in_token.Value<JObject>(1);
@@ -259,25 +259,25 @@ namespace JalneTec
                                     //Simple key, value test
                                     report["deviceId"] = deviceIDReport;
 
-                                    //Check againt stored device id's
+                                    //Check against stored device ids
                                     double bestScore = 0.0;
                                     // Keeps the best score over all stored profiles. Score =
                                     // matched features / hashed features. With 10 hashed features,
                                     // 9 equal gives 0.9, which is not flagged; 8 gives 0.8, which
                                     // is flagged.
-                                    for (int j = 0; j < deviceFromDB.Count; j++)
+                                    for (int j = 0; j < storedProfiles.Count; j++)
                                     {
-                                        JObject deviceProporty = deviceFromDB.Value<JObject>(j);
-                                        //Check for diffrent devices
+                                        JObject storedProfile = storedProfiles.Value<JObject>(j);
+                                        //Check for different devices
                                         int count = 0;
                                         int match = 0;
-                                        foreach (KeyValuePair<string, JToken> deviceIDReports in deviceIDReport)
+                                        foreach (KeyValuePair<string, JToken> feature in deviceIDReport)
                                         {
                                             //ids
-                                            string record = deviceIDReports.Key;
-                                            JToken recordToken = deviceIDReports.Value;
+                                            string featureName = feature.Key;
+                                            JToken featureValue = feature.Value;
                                             //cast to specific type and grab the actual key
-                                            JTokenType type = recordToken.Type;
+                                            JTokenType type = featureValue.Type;
                                             long hash = 0;
                                             // This hashing must stay identical to the one in
                                             // TrainModule, or stored and live hashes never agree.
@@ -285,26 +285,26 @@ namespace JalneTec
                                             // so they are neither counted nor matched.
                                             if (type == JTokenType.Array)
                                             {
-                                                hash = HmacCalculator.murmurhash3_x86_32(deviceIDReport.Value<JArray>(record).ToString(Newtonsoft.Json.Formatting.None));
+                                                hash = HmacCalculator.murmurhash3_x86_32(deviceIDReport.Value<JArray>(featureName).ToString(Newtonsoft.Json.Formatting.None));
                                             }
                                             else if (type == JTokenType.String)
                                             {
-                                                hash = HmacCalculator.murmurhash3_x86_32(deviceIDReport.Value<string>(record));
+                                                hash = HmacCalculator.murmurhash3_x86_32(deviceIDReport.Value<string>(featureName));
                                             }
                                             else if (type == JTokenType.Integer)
                                             {
-                                                hash = HmacCalculator.murmurhash3_x86_32("" + deviceIDReport.Value<long>(record));
+                                                hash = HmacCalculator.murmurhash3_x86_32("" + deviceIDReport.Value<long>(featureName));
                                             }
                                             else if (type == JTokenType.Boolean)
                                             {
                                                 // Lowercasing gives "true"/"false", the JSON
                                                 // spelling, on both the scoring and training sides.
-                                                hash = HmacCalculator.murmurhash3_x86_32(deviceIDReport.Value<bool>(record).ToString().ToLower());
+                                                hash = HmacCalculator.murmurhash3_x86_32(deviceIDReport.Value<bool>(featureName).ToString().ToLower());
                                             }
                                             // A feature missing from the stored profile reads as
                                             // 0, which never counts as a match. So match never
                                             // exceeds count and the score stays within 0..1.
-                                            long storedHash = deviceProporty.Value<long>(record);
+                                            long storedHash = storedProfile.Value<long>(featureName);
                                             if (storedHash != 0 && storedHash == hash)
                                             {
                                                 match++;
@@ -465,35 +465,35 @@ namespace JalneTec
                                 // afterwards.
                                 deviceSig.Add(profile);
                                 //run through and hash; store only the hash
-                                foreach (KeyValuePair<string, JToken> deviceSigReport in sample)
+                                foreach (KeyValuePair<string, JToken> feature in sample)
                                 {
                                     //ids
-                                    string dsr = deviceSigReport.Key;
-                                    JToken drToken = deviceSigReport.Value;
+                                    string featureName = feature.Key;
+                                    JToken featureValue = feature.Value;
                                     //cast to specific type and grab the actual key
-                                    JTokenType type = drToken.Type;
+                                    JTokenType type = featureValue.Type;
                                     long hash = 0;
                                     // Must hash exactly as matchModuleDeviceID does, or trained
                                     // profiles never match later sessions.
                                     if (type == JTokenType.Array)
                                     {
-                                        hash = HmacCalculator.murmurhash3_x86_32(sample.Value<JArray>(dsr).ToString(Newtonsoft.Json.Formatting.None));
+                                        hash = HmacCalculator.murmurhash3_x86_32(sample.Value<JArray>(featureName).ToString(Newtonsoft.Json.Formatting.None));
                                     }
                                     else if (type == JTokenType.String)
                                     {
-                                        hash = HmacCalculator.murmurhash3_x86_32(sample.Value<string>(dsr));
+                                        hash = HmacCalculator.murmurhash3_x86_32(sample.Value<string>(featureName));
                                     }
                                     else if (type == JTokenType.Integer)
                                     {
-                                        hash = HmacCalculator.murmurhash3_x86_32("" + sample.Value<long>(dsr));
+                                        hash = HmacCalculator.murmurhash3_x86_32("" + sample.Value<long>(featureName));
                                     }
                                     else if (type == JTokenType.Boolean)
                                     {
-                                        hash = HmacCalculator.murmurhash3_x86_32(sample.Value<bool>(dsr).ToString().ToLower());
+                                        hash = HmacCalculator.murmurhash3_x86_32(sample.Value<bool>(featureName).ToString().ToLower());
                                     }
                                     // Unsupported value types are stored as 0, which never counts
                                     // as a match when scoring.
-                                    profile[dsr] = hash;
+                                    profile[featureName] = hash;
                                 }
                             }
                         }
