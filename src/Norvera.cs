@@ -745,7 +745,6 @@ namespace JalneTec
                     break;
                 default:
                     res = doCalculate(sample, session, userRecord, userAgent, timestamp, ip, null, LEARNING_MINAMOUNT_THRESHOLD, NorveraModule.NORVERARAL);
-                    userRecord = res.UserRecord;
                     break;
             }
             return res;
