@@ -1,8 +1,4 @@
-#region S01052
-
 using System.Collections.Generic;
-using System.Xml.Serialization;
-using System.Security.Cryptography;
 
 namespace JalneTec
 {
@@ -1234,4 +1230,3 @@ namespace JalneTec
         }
     }
 }
-#endregion
