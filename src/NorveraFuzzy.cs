@@ -743,7 +743,7 @@ namespace JalneTec
 
             List<Sample> keyflight = new List<Sample>();
             List<Sample> keypress = new List<Sample>();
-            List<Sample> presssureSamples = new List<Sample>();
+            List<Sample> pressureSamples = new List<Sample>();
             List<Sample> prmaxSamples = new List<Sample>();
             List<Sample> prminSamples = new List<Sample>();
             List<Sample> prvarSamples = new List<Sample>();
@@ -777,10 +777,10 @@ namespace JalneTec
             double accel_total_var = 0.0;
             int accel_total_amount = 0;
             int sequenceID = 0;
-            long lastKeyUp = 0;
-            long lastKeyDown = 0;
-            long currentKeyDown = 0;
-            double ts = 0;
+            long lastDownTime = 0;
+            long shortSequenceStart = 0;
+            long lastDownKey = 0;
+            double downTime = 0;
             Sample s = null;
             bool first = true;
             bool passedpreconditions = true;
@@ -798,16 +798,16 @@ namespace JalneTec
             {
                 try
                 {
-                    JArray time = jsonTimings[i].Value<JArray>();
+                    JArray entry = jsonTimings[i].Value<JArray>();
                     bool customSample = false;
                     // Entries with fewer than three elements are skipped and reported.
-                    if (time.Count < 3)
+                    if (entry.Count < 3)
                     {
                         parseerror = true;
                         continue;
                     }
-                    long key1 = time[0].Value<long>();
-                    long value1 = time[1].Value<long>();
+                    long key1 = entry[0].Value<long>();
+                    long value1 = entry[1].Value<long>();
 
                     if (key1 == 0)
                     {
@@ -821,7 +821,7 @@ namespace JalneTec
                     {
                         keyflight = new List<Sample>();
                         keypress = new List<Sample>();
-                        presssureSamples = new List<Sample>();
+                        pressureSamples = new List<Sample>();
                         prmaxSamples = new List<Sample>();
                         prvarSamples = new List<Sample>();
                         prminSamples = new List<Sample>();
@@ -851,9 +851,9 @@ namespace JalneTec
                         shortsequencesSamples = new List<Sample>();
                         sequenceSamples = new List<Sample>();
                     }
-                    long time1 = time[2].Value<long>();
+                    long time = entry[2].Value<long>();
 
-                    int len = time.Count;
+                    int len = entry.Count;
 
                     long pres = 0;
                     long accel = 0;
@@ -865,7 +865,7 @@ namespace JalneTec
                         // test.
                         try
                         {
-                            time[3].Value<JArray>();
+                            entry[3].Value<JArray>();
                             customSample = true;
                         }
                         catch (Exception) { }
@@ -876,7 +876,7 @@ namespace JalneTec
                         // only on key-down. Positions 4 to 6 are not read.
                         if (len == 9)
                         {
-                            pres = time[3].Value<long>();
+                            pres = entry[3].Value<long>();
                             if (pres != 0)
                             {
                                 if (key1 == 0)
@@ -884,10 +884,10 @@ namespace JalneTec
                                     s = new Sample();
                                     s.index1 = value1;
                                     s.value = pres;
-                                    AddSample(presssureSamples, s, currentMode, SINGLEINDEX, "pr", key1, value1, pres, time);
+                                    AddSample(pressureSamples, s, currentMode, SINGLEINDEX, "pr", key1, value1, pres, entry);
                                 }
                             }
-                            angle = time[7].Value<long>();
+                            angle = entry[7].Value<long>();
                             if (angle != 0)
                             {
                                 if (key1 == 0)
@@ -895,10 +895,10 @@ namespace JalneTec
                                     s = new Sample();
                                     s.index1 = value1;
                                     s.value = angle;
-                                    AddSample(angleSamples, s, currentMode, SINGLEINDEX, "ang", key1, value1, angle, time);
+                                    AddSample(angleSamples, s, currentMode, SINGLEINDEX, "ang", key1, value1, angle, entry);
                                 }
                             }
-                            power = time[8].Value<long>();
+                            power = entry[8].Value<long>();
                             if (power != 0)
                             {
                                 if (key1 == 0)
@@ -906,7 +906,7 @@ namespace JalneTec
                                     s = new Sample();
                                     s.index1 = value1;
                                     s.value = power;
-                                    AddSample(powerSamples, s, currentMode, SINGLEINDEX, "pow", key1, value1, power, time);
+                                    AddSample(powerSamples, s, currentMode, SINGLEINDEX, "pow", key1, value1, power, entry);
                                 }
                             }
                         }
@@ -916,20 +916,20 @@ namespace JalneTec
                             // at 4 to 6 and gyroscope at 8 to 10 when the entry is long enough.
                             if (len > 3)
                             {
-                                pres = (long)(time[3].Value<double>() * DOUBLE_TO_LONG_PRECISION_CONSTANT);
+                                pres = (long)(entry[3].Value<double>() * DOUBLE_TO_LONG_PRECISION_CONSTANT);
                                 if (pres != 0 && key1 == 0)
                                 {
                                     s = new Sample();
                                     s.index1 = value1;
                                     s.value = pres;
-                                    AddSample(presssureSamples, s, currentMode, DOUBLEINDEX, "pr", key1, value1, pres, time);
+                                    AddSample(pressureSamples, s, currentMode, DOUBLEINDEX, "pr", key1, value1, pres, entry);
                                 }
                             }
                             if (len > 6 && key1 == 0)
                             {
-                                double? a = time[4].Value<double?>();
-                                double? b = time[5].Value<double?>();
-                                double? c = time[6].Value<double?>();
+                                double? a = entry[4].Value<double?>();
+                                double? b = entry[5].Value<double?>();
+                                double? c = entry[6].Value<double?>();
                                 if (a == null || b == null || c == null)
                                 {
                                     // This continue moves on to the next entry, not to the next
@@ -951,13 +951,13 @@ namespace JalneTec
                                 s = new Sample();
                                 s.index1 = value1;
                                 s.value = accel;
-                                AddSample(accelerationSamples, s, currentMode, DOUBLEINDEX, "ac", key1, value1, accel, time);
+                                AddSample(accelerationSamples, s, currentMode, DOUBLEINDEX, "ac", key1, value1, accel, entry);
                             }
                             if (len > 8 && key1 == 0)
                             {
-                                double? a = time[8].Value<double?>();
-                                double? b = time[9].Value<double?>();
-                                double? c = time[10].Value<double?>();
+                                double? a = entry[8].Value<double?>();
+                                double? b = entry[9].Value<double?>();
+                                double? c = entry[10].Value<double?>();
                                 if (a == null || b == null || c == null)
                                 {
                                     parseerror = true;
@@ -974,15 +974,15 @@ namespace JalneTec
                                 s = new Sample();
                                 s.index1 = value1;
                                 s.value = gyroAX;
-                                AddSample(gyxSamples, s, currentMode, DOUBLEINDEX, "gyx", key1, value1, gyroAX, time);
+                                AddSample(gyxSamples, s, currentMode, DOUBLEINDEX, "gyx", key1, value1, gyroAX, entry);
                                 s = new Sample();
                                 s.index1 = value1;
                                 s.value = gyroAY;
-                                AddSample(gyySamples, s, currentMode, DOUBLEINDEX, "gyy", key1, value1, gyroAY, time);
+                                AddSample(gyySamples, s, currentMode, DOUBLEINDEX, "gyy", key1, value1, gyroAY, entry);
                                 s = new Sample();
                                 s.index1 = value1;
                                 s.value = gyroAZ;
-                                AddSample(gyzSamples, s, currentMode, DOUBLEINDEX, "gyz", key1, value1, gyroAZ, time);
+                                AddSample(gyzSamples, s, currentMode, DOUBLEINDEX, "gyz", key1, value1, gyroAZ, entry);
                             }
                         }
                     }
@@ -990,7 +990,7 @@ namespace JalneTec
                     {
                         for (int j = 3; j < len; j++)
                         {
-                            JArray array = time[j].Value<JArray>();
+                            JArray array = entry[j].Value<JArray>();
                             if (array.Count == 0)
                             {
                                 // Inside the tagged loop, continue skips only this element. The
@@ -1043,7 +1043,7 @@ namespace JalneTec
                                             // Format 2 marks the tagged layout for the listener.
                                             // SINGLEINDEX and DOUBLEINDEX mark the two flat
                                             // layouts, and -1 marks timing-derived samples.
-                                            AddSample(presssureSamples, s, currentMode, 2, t, key1, value1, pres, time);
+                                            AddSample(pressureSamples, s, currentMode, 2, t, key1, value1, pres, entry);
                                         }
                                     }
                                 }
@@ -1072,7 +1072,7 @@ namespace JalneTec
                                             s.index1 = value1;
                                             s.index2 = key1;
                                             s.value = pres;
-                                            AddSample(prmaxSamples, s, currentMode, 2, t, key1, value1, pres, time);
+                                            AddSample(prmaxSamples, s, currentMode, 2, t, key1, value1, pres, entry);
                                         }
                                     }
                                 }
@@ -1101,7 +1101,7 @@ namespace JalneTec
                                             s.index1 = value1;
                                             s.index2 = key1;
                                             s.value = pres;
-                                            AddSample(prminSamples, s, currentMode, 2, t, key1, value1, pres, time);
+                                            AddSample(prminSamples, s, currentMode, 2, t, key1, value1, pres, entry);
                                         }
                                     }
                                 }
@@ -1130,7 +1130,7 @@ namespace JalneTec
                                             s.index1 = value1;
                                             s.index2 = key1;
                                             s.value = pres;
-                                            AddSample(prvarSamples, s, currentMode, 2, t, key1, value1, pres, time);
+                                            AddSample(prvarSamples, s, currentMode, 2, t, key1, value1, pres, entry);
                                         }
                                     }
                                 }
@@ -1155,12 +1155,12 @@ namespace JalneTec
                                     s.index2 = key1;
                                     s.value = (DOUBLE_TO_LONG_PRECISION_CONSTANT * ptx) / areax;
                                     s.value = ptx; // absolute
-                                    AddSample(xbuttonSamples, s, currentMode, 2, "ptx", key1, value1, s.value, time);
+                                    AddSample(xbuttonSamples, s, currentMode, 2, "ptx", key1, value1, s.value, entry);
                                     s = new Sample();
                                     s.index1 = value1;
                                     s.value = (DOUBLE_TO_LONG_PRECISION_CONSTANT * pty) / areay;
                                     s.value = pty; // absolute
-                                    AddSample(ybuttonSamples, s, currentMode, 2, "pty", key1, value1, s.value, time);
+                                    AddSample(ybuttonSamples, s, currentMode, 2, "pty", key1, value1, s.value, entry);
                                 }
                             }
                             else if (t == "ac" || t == "4" || t == "al")
@@ -1197,7 +1197,7 @@ namespace JalneTec
                                         s.index1 = value1;
                                         s.index2 = key1;
                                         s.value = allabs;
-                                        AddSample(accelerationSamples, s, currentMode, 2, t, key1, value1, allabs, time);
+                                        AddSample(accelerationSamples, s, currentMode, 2, t, key1, value1, allabs, entry);
                                     }
                                 }
                             }
@@ -1233,7 +1233,7 @@ namespace JalneTec
                                         s.index1 = value1;
                                         s.index2 = key1;
                                         s.value = max;
-                                        AddSample(acmaxSamples, s, currentMode, 2, t, key1, value1, max, time);
+                                        AddSample(acmaxSamples, s, currentMode, 2, t, key1, value1, max, entry);
                                     }
                                 }
                             }
@@ -1269,7 +1269,7 @@ namespace JalneTec
                                         s.index1 = value1;
                                         s.index2 = key1;
                                         s.value = min;
-                                        AddSample(acminSamples, s, currentMode, 2, t, key1, value1, min, time);
+                                        AddSample(acminSamples, s, currentMode, 2, t, key1, value1, min, entry);
                                     }
                                 }
                             }
@@ -1310,7 +1310,7 @@ namespace JalneTec
                                         s.index1 = value1;
                                         s.index2 = key1;
                                         s.value = all;
-                                        AddSample(acvarSamples, s, currentMode, 2, t, key1, value1, all, time);
+                                        AddSample(acvarSamples, s, currentMode, 2, t, key1, value1, all, entry);
                                     }
                                 }
                             }
@@ -1346,7 +1346,7 @@ namespace JalneTec
                                         s.index1 = value1;
                                         s.index2 = key1;
                                         s.value = all;
-                                        AddSample(gymaxSamples, s, currentMode, 2, t, key1, value1, all, time);
+                                        AddSample(gymaxSamples, s, currentMode, 2, t, key1, value1, all, entry);
                                     }
                                 }
                             }
@@ -1382,7 +1382,7 @@ namespace JalneTec
                                         s.index1 = value1;
                                         s.index2 = key1;
                                         s.value = all;
-                                        AddSample(gyminSamples, s, currentMode, 2, t, key1, value1, all, time);
+                                        AddSample(gyminSamples, s, currentMode, 2, t, key1, value1, all, entry);
                                     }
                                 }
                             }
@@ -1420,7 +1420,7 @@ namespace JalneTec
                                         s.index1 = value1;
                                         s.index2 = key1;
                                         s.value = all;
-                                        AddSample(gyvarSamples, s, currentMode, 2, t, key1, value1, all, time);
+                                        AddSample(gyvarSamples, s, currentMode, 2, t, key1, value1, all, entry);
                                     }
                                 }
                             }
@@ -1445,7 +1445,7 @@ namespace JalneTec
                                         s.index1 = value1;
                                         s.index2 = key1;
                                         s.value = shapex.Value;
-                                        AddSample(shapexSamples, s, currentMode, 2, t, key1, value1, shapex.Value, time);
+                                        AddSample(shapexSamples, s, currentMode, 2, t, key1, value1, shapex.Value, entry);
                                     }
                                 }
                             }
@@ -1470,7 +1470,7 @@ namespace JalneTec
                                         s.index1 = value1;
                                         s.index2 = key1;
                                         s.value = shapexmax.Value;
-                                        AddSample(shapexmaxSamples, s, currentMode, 2, t, key1, value1, shapexmax.Value, time);
+                                        AddSample(shapexmaxSamples, s, currentMode, 2, t, key1, value1, shapexmax.Value, entry);
                                     }
                                 }
                             }
@@ -1495,7 +1495,7 @@ namespace JalneTec
                                         s.index1 = value1;
                                         s.index2 = key1;
                                         s.value = shapexmin.Value;
-                                        AddSample(shapexminSamples, s, currentMode, 2, t, key1, value1, shapexmin.Value, time);
+                                        AddSample(shapexminSamples, s, currentMode, 2, t, key1, value1, shapexmin.Value, entry);
                                     }
                                 }
                             }
@@ -1520,7 +1520,7 @@ namespace JalneTec
                                         s.index1 = value1;
                                         s.index2 = key1;
                                         s.value = shapexvar.Value;
-                                        AddSample(shapexvarSamples, s, currentMode, 2, t, key1, value1, shapexvar.Value, time);
+                                        AddSample(shapexvarSamples, s, currentMode, 2, t, key1, value1, shapexvar.Value, entry);
                                     }
                                 }
                             }
@@ -1545,7 +1545,7 @@ namespace JalneTec
                                         s.index1 = value1;
                                         s.index2 = key1;
                                         s.value = shapey.Value;
-                                        AddSample(shapeySamples, s, currentMode, 2, t, key1, value1, shapey.Value, time);
+                                        AddSample(shapeySamples, s, currentMode, 2, t, key1, value1, shapey.Value, entry);
                                     }
                                 }
                             }
@@ -1570,7 +1570,7 @@ namespace JalneTec
                                         s.index1 = value1;
                                         s.index2 = key1;
                                         s.value = shapeymax.Value;
-                                        AddSample(shapeymaxSamples, s, currentMode, 2, t, key1, value1, shapeymax.Value, time);
+                                        AddSample(shapeymaxSamples, s, currentMode, 2, t, key1, value1, shapeymax.Value, entry);
                                     }
                                 }
                             }
@@ -1595,7 +1595,7 @@ namespace JalneTec
                                         s.index1 = value1;
                                         s.index2 = key1;
                                         s.value = shapeymin.Value;
-                                        AddSample(shapeyminSamples, s, currentMode, 2, t, key1, value1, shapeymin.Value, time);
+                                        AddSample(shapeyminSamples, s, currentMode, 2, t, key1, value1, shapeymin.Value, entry);
                                     }
                                 }
                             }
@@ -1620,7 +1620,7 @@ namespace JalneTec
                                         s.index1 = value1;
                                         s.index2 = key1;
                                         s.value = shapeyvar.Value;
-                                        AddSample(shapeyvarSamples, s, currentMode, 2, t, key1, value1, shapeyvar.Value, time);
+                                        AddSample(shapeyvarSamples, s, currentMode, 2, t, key1, value1, shapeyvar.Value, entry);
                                     }
                                 }
                             }
@@ -1656,7 +1656,7 @@ namespace JalneTec
                                         s.index1 = value1;
                                         s.index2 = key1;
                                         s.value = gyroA;
-                                        AddSample(gyroscopeSamples, s, currentMode, 2, t, key1, value1, gyroA, time);
+                                        AddSample(gyroscopeSamples, s, currentMode, 2, t, key1, value1, gyroA, entry);
                                     }
                                 }
                             }
@@ -1666,24 +1666,23 @@ namespace JalneTec
                     if (first)
                     {
                         first = false;
-                        sequenceStart = time1;
+                        sequenceStart = time;
                     }
-                    sequenceEnd = time1;
+                    sequenceEnd = time;
 
                     if (key1 == 0)
                     {
                         // Down time per key code; a repeated down of the same key replaces the
                         // earlier time.
-                        pressuredown[value1] = time1;
+                        pressuredown[value1] = time;
                         if (i != 0)
                         {
                             s = new Sample();
-                            // lastKeyUp is assigned at every key-down below, so this interval runs
-                            // from one key-down to the next. Example: downs at 100 and 260 give
-                            // 160.
-                            s.index1 = currentKeyDown;
+                            // The interval runs from one key-down to the next. Example: downs at
+                            // 100 and 260 give 160.
+                            s.index1 = lastDownKey;
                             s.index2 = value1;
-                            s.value = time1 - lastKeyUp;
+                            s.value = time - lastDownTime;
                             if (s.value > MIN_SAMPLE_TIME)
                             {
                                 // keyflight is added directly, not through AddSample. The listener
@@ -1699,10 +1698,10 @@ namespace JalneTec
                             // sequence starts at this key.
                             if (s.value > MIN_SAMPLE_TIME && !profile.global.keyflight.Match(s.value, 2))
                             {
-                                double tdif = time1 - lastKeyDown;
+                                double tdif = time - shortSequenceStart;
                                 Sample ss = new Sample(sequenceID, 0, tdif);
-                                AddSample(shortsequencesSamples, ss, currentMode, -1, "kys", key1, sequenceID, tdif, time);
-                                lastKeyDown = time1;
+                                AddSample(shortsequencesSamples, ss, currentMode, -1, "kys", key1, sequenceID, tdif, entry);
+                                shortSequenceStart = time;
                                 sequenceID++;
                             }
                         }
@@ -1710,10 +1709,10 @@ namespace JalneTec
                         {
                             // Entry 0 only opens the first short sequence; there is no earlier key
                             // to measure from.
-                            lastKeyDown = time1;
+                            shortSequenceStart = time;
                         }
-                        currentKeyDown = value1;
-                        lastKeyUp = time1;
+                        lastDownKey = value1;
+                        lastDownTime = time;
                     }
                     else if (key1 == 1)
                     {
@@ -1721,15 +1720,15 @@ namespace JalneTec
                         s.index1 = value1;
                         // Hold time is the up time minus that key's last down time. Without a
                         // recorded down, 0 is used and the sample equals the raw up timestamp.
-                        if (!pressuredown.TryGetValue(value1, out ts))
+                        if (!pressuredown.TryGetValue(value1, out downTime))
                         {
-                            ts = 0;
+                            downTime = 0;
                         }
-                        s.value = time1 - ts;
+                        s.value = time - downTime;
                         if (s.value > MIN_SAMPLE_TIME)
                         {
                             if (profile.global.keypress.Match(s.value, KEY_AVERAGE_MULTIPLIER))
-                                AddSample(keypress, s, currentMode, -1, "kyp", key1, value1, s.value, time);
+                                AddSample(keypress, s, currentMode, -1, "kyp", key1, value1, s.value, entry);
                         }
                     }
                 }
@@ -1744,11 +1743,11 @@ namespace JalneTec
             // the same key sequence. It needs a positive span.
             if (sequenceEnd > sequenceStart)
             {
-                double lol = sequenceEnd - sequenceStart;
+                double duration = sequenceEnd - sequenceStart;
                 s = new Sample();
                 s.index1 = sequenceHashCode;
-                s.value = lol;
-                AddSample(sequenceSamples, s, currentMode, -1, "seq", 100, -10001, lol, null);
+                s.value = duration;
+                AddSample(sequenceSamples, s, currentMode, -1, "seq", 100, -10001, duration, null);
             }
             // Math.Max avoids dividing by zero. With no acvar or gyvar entries the mean is 0,
             // which is below both thresholds, so every accelerometer or gyroscope list is emptied.
@@ -1775,7 +1774,7 @@ namespace JalneTec
             }
             profile.AddFeature("keyflight", keyflight, true);
             profile.AddFeature("keypress", keypress, false);
-            profile.AddFeature("pressure", presssureSamples, false);
+            profile.AddFeature("pressure", pressureSamples, false);
             profile.AddFeature("prmax", prmaxSamples, false);
             profile.AddFeature("prmin", prminSamples, false);
             profile.AddFeature("prvar", prvarSamples, false);
@@ -1824,14 +1823,14 @@ namespace JalneTec
             bool first = true;
             long start = 0;
             long end = 0;
-            long lastKeyUp = 0;
-            long lastKeyDown = 0;
-            long lastDown = 0;
+            long lastDownTime = 0;
+            long shortSequenceStart = 0;
+            long lastDownKey = 0;
             int sequenceID = 0;
 
             long sequenceHashCode = 5381;
 
-            double ts = 0;
+            double downTime = 0;
             Sample s = null;
 
             LinkedHashMap<long, double> pressuredown = new LinkedHashMap<long, double>();
@@ -1839,20 +1838,20 @@ namespace JalneTec
             #region Parsing
             for (int i = 0; i < jsonTimings.Count(); i++)
             {
-                long key, value, downTime;
+                long key, value, time;
 
-                JArray time = null;
+                JArray entry = null;
                 try
                 {
-                    time = jsonTimings[i].Value<JArray>();
-                    if (time.Count != 3)
+                    entry = jsonTimings[i].Value<JArray>();
+                    if (entry.Count != 3)
                     {
                         parseerror = true;
                         continue;
                     }
-                    key = time[0].Value<long>();
-                    value = time[1].Value<long>();
-                    downTime = time[2].Value<long>();
+                    key = entry[0].Value<long>();
+                    value = entry[1].Value<long>();
+                    time = entry[2].Value<long>();
                 }
                 catch (Exception)
                 {
@@ -1863,59 +1862,58 @@ namespace JalneTec
                 if (first)
                 {
                     first = false;
-                    start = downTime;
+                    start = time;
                 }
 
                 if (key == 0)
                 {
                     sequenceHashCode = ((sequenceHashCode << 5) + sequenceHashCode) + value;
                 }
-                end = downTime;
+                end = time;
                 if (key == 0)
                 {
-                    pressuredown[value] = downTime;
+                    pressuredown[value] = time;
                     if (i != 0)
                     {
                         s = new Sample();
-                        // The flight sample is indexed from the previous key code to this one. As
-                        // in ParseMobileText, lastKeyUp holds the previous down time.
-                        s.index1 = lastDown;
+                        // The flight sample is indexed from the previous key code to this one.
+                        s.index1 = lastDownKey;
                         s.index2 = value;
-                        s.value = downTime - lastKeyUp;
+                        s.value = time - lastDownTime;
                         if (s.value > MIN_SAMPLE_TIME)
                         {
                             if (profile.global.keyflight.Match(s.value, KEY_AVERAGE_MULTIPLIER))
-                                AddSample(keyflight, s, currentMode, -1, "kyf", key, value, s.value, time);
+                                AddSample(keyflight, s, currentMode, -1, "kyf", key, value, s.value, entry);
                         }
                         if (s.value > MIN_SAMPLE_TIME && !profile.global.keyflight.Match(s.value, 2))
                         {
-                            long tdif = downTime - lastKeyDown;
+                            long tdif = time - shortSequenceStart;
                             Sample ss = new Sample(sequenceID, 0, tdif);
-                            AddSample(shortseqsamples, ss, currentMode, -1, "kys", key, sequenceID, tdif, time);
-                            lastKeyDown = downTime;
+                            AddSample(shortseqsamples, ss, currentMode, -1, "kys", key, sequenceID, tdif, entry);
+                            shortSequenceStart = time;
                             sequenceID++;
                         }
                     }
                     else
                     {
-                        lastKeyDown = downTime;
+                        shortSequenceStart = time;
                     }
-                    lastDown = value;
-                    lastKeyUp = downTime;
+                    lastDownKey = value;
+                    lastDownTime = time;
                 }
                 else if (key == 1)
                 {
                     s = new Sample();
                     s.index1 = value;
-                    if (!pressuredown.TryGetValue(value, out ts))
+                    if (!pressuredown.TryGetValue(value, out downTime))
                     {
-                        ts = 0;
+                        downTime = 0;
                     }
-                    s.value = downTime - ts;
+                    s.value = time - downTime;
                     if (s.value > MIN_SAMPLE_TIME)
                     {
                         if (profile.global.keypress.Match(s.value, KEY_AVERAGE_MULTIPLIER))
-                            AddSample(keypress, s, currentMode, -1, "kyp", key, value, s.value, time);
+                            AddSample(keypress, s, currentMode, -1, "kyp", key, value, s.value, entry);
                     }
                 }
             }
@@ -1923,11 +1921,11 @@ namespace JalneTec
 
             if (end > start)
             {
-                double lol = end - start;
+                double duration = end - start;
                 s = new Sample();
                 s.index1 = sequenceHashCode;
-                s.value = lol;
-                AddSample(sequencesamples, s, currentMode, -1, "seq", 100, -10001, lol, null);
+                s.value = duration;
+                AddSample(sequencesamples, s, currentMode, -1, "seq", 100, -10001, duration, null);
             }
             profile.AddFeature("sequence", sequencesamples, false);
             profile.AddFeature("keypress", keypress, false);
