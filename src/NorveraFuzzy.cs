@@ -37,7 +37,7 @@ namespace JalneTec
         /// <summary>
         /// Training strength used when the session weight is 0; SetMode may overwrite it.
         /// </summary>
-        internal static double TRAININGAGGRESSIVNESS = 0.4;
+        internal static double TRAININGAGGRESSIVENESS = 0.4;
 
         /// <summary>
         /// Codes for the three classifier fields. Any other value falls back to the hybrid
@@ -148,7 +148,7 @@ namespace JalneTec
         private const double GYROSCOPE_VARIANCE_FILTER_THRESHOLD = 1000.0;
         /// <summary>
         /// In ParseMobileText, a pressure reading below this disables pressure features for the
-        /// rest of the field. SetMode also copies it into TRAININGAGGRESSIVNESS.
+        /// rest of the field. SetMode also copies it into TRAININGAGGRESSIVENESS.
         /// </summary>
         private const double PRESSURE_FILTER = 0.4;
 
@@ -454,8 +454,8 @@ namespace JalneTec
         /// </summary>
         private static int GetAngleSlot(int startX, int startY, List<Point> points)
         {
-            int minX = 0;
-            int maxY = 0;
+            int farX = 0;
+            int farY = 0;
             double maxDist = 0;
             foreach (Point p in points)
             {
@@ -463,11 +463,11 @@ namespace JalneTec
                 if (dist > maxDist)
                 {
                     maxDist = dist;
-                    minX = (int)p.x;
-                    maxY = (int)p.y;
+                    farX = (int)p.x;
+                    farY = (int)p.y;
                 }
             }
-            return GetAngleSlot(startX, startY, minX, maxY);
+            return GetAngleSlot(startX, startY, farX, farY);
         }
 
         /// <summary>
@@ -2207,7 +2207,6 @@ namespace JalneTec
                                     if (gyX == null || gyY == null || gyZ == null) { parseerror = true; continue; }
                                     if (double.IsNaN(gyX.Value) || double.IsNaN(gyY.Value) || double.IsNaN(gyZ.Value) || double.IsInfinity(gyX.Value) || double.IsInfinity(gyY.Value) || double.IsInfinity(gyZ.Value)) { parseerror = true; continue; }
 
-                                    int aa = custom_values["gyroRadZ"].Count; // custom sensor
                                     custom_values["gyroRadX"].Add(gyX.Value); // custom sensor
                                     custom_values["gyroRadY"].Add(gyY.Value); // custom sensor
                                     custom_values["gyroRadZ"].Add(gyZ.Value); // custom sensor
@@ -2390,23 +2389,22 @@ namespace JalneTec
                 double x = values.Count;
                 foreach (double val in values)
                 {
-                    double hvar = (double)val;
                     // Gauss filter
-                    if (hvar > gaussAverage - 3 * std && hvar < gaussAverage + 3 * std)
+                    if (val > gaussAverage - 3 * std && val < gaussAverage + 3 * std)
                     {
-                        s.value += hvar;
+                        s.value += val;
 
-                        absSum += hvar;
-                        linearAverage += x * hvar;
-                        quadraticAverage += x * x * hvar;
+                        absSum += val;
+                        linearAverage += x * val;
+                        quadraticAverage += x * x * val;
 
-                        if (hvar > 0)
+                        if (val > 0)
                         {
-                            positiveSum += hvar;
+                            positiveSum += val;
                         }
                         else
                         {
-                            negativeSum += hvar;
+                            negativeSum += val;
                         }
                     }
                     x--;
@@ -3084,18 +3082,18 @@ namespace JalneTec
                     JArray a = jsonTimings.Value<JArray>(i);
                     for (int j = 0; j < a.Count; j++)
                     {
-                        JArray time1 = a.Value<JArray>(j);
-                        type = time1.Value<string>(0);
+                        JArray item = a.Value<JArray>(j);
+                        type = item.Value<string>(0);
                         if (string.IsNullOrEmpty(type))
                             type = "";
                         if (type.Equals("ts"))
                         {
-                            time = time1.Value<long>(1);
+                            time = item.Value<long>(1);
                         }
                         else if (type.Equals("pt"))
                         {
-                            x = time1.Value<int>(1);
-                            y = time1.Value<int>(2);
+                            x = item.Value<int>(1);
+                            y = item.Value<int>(2);
                             zone = GetZone((int)x, (int)y, phoneWidth, phoneHeight);
 
                             // lastzone -1 marks an open slot: the next point's zone becomes the
@@ -3123,36 +3121,36 @@ namespace JalneTec
                         }
                         else if (type.Equals("pr"))
                         {
-                            pres = time1.Value<double>(1);
+                            pres = item.Value<double>(1);
                             pressurestats.Add(pres, int.MaxValue);
                         }
                         else if (type.Equals("sx"))
                         {
-                            width = time1.Value<double>(1);
+                            width = item.Value<double>(1);
                         }
                         else if (type.Equals("sy"))
                         {
-                            height = time1.Value<double>(1);
+                            height = item.Value<double>(1);
                         }
                         else if (type.Equals("sz"))
                         {
-                            pres = time1.Value<double>(1);
+                            pres = item.Value<double>(1);
                             tcstats.Add(pres, int.MaxValue);
                         }
                         else if (type.Equals("ac"))
                         {
-                            accx = time1.Value<double>(1);
-                            accy = time1.Value<double>(2);
-                            accz = time1.Value<double>(3);
+                            accx = item.Value<double>(1);
+                            accy = item.Value<double>(2);
+                            accz = item.Value<double>(3);
 
                             double acc = Math.Sqrt(accx * accx + accy * accy + accz * accz);
                             accelstats.Add(acc, int.MaxValue);
                         }
                         else if (type.Equals("gy"))
                         {
-                            gyrox = time1.Value<double>(1);
-                            gyroy = time1.Value<double>(2);
-                            gyroz = time1.Value<double>(3);
+                            gyrox = item.Value<double>(1);
+                            gyroy = item.Value<double>(2);
+                            gyroz = item.Value<double>(3);
                             double gyro = Math.Sqrt(gyrox * gyrox + gyroy * gyroy + gyroz * gyroz);
                             gyrostats.Add(gyro, int.MaxValue);
                         }
@@ -3177,7 +3175,7 @@ namespace JalneTec
                             // speed holds the Euclidean steps since the segment started.
                             // Velocities that come out NaN or infinite, as with equal timestamps,
                             // are skipped.
-                            s.value = (double)speed / (time - starttime);
+                            s.value = speed / (time - starttime);
                             if (!double.IsNaN(s.value) && !double.IsInfinity(s.value))
                             {
                                 velocity.Add(s);
@@ -3352,7 +3350,7 @@ namespace JalneTec
                 s = new Sample();
                 s.index1 = lastzone;
                 s.index2 = zone;
-                s.value = (double)speed / (time - starttime);
+                s.value = speed / (time - starttime);
                 if (!double.IsNaN(s.value) && !double.IsInfinity(s.value))
                 {
                     velocity.Add(s);
@@ -3533,7 +3531,7 @@ namespace JalneTec
             List<Sample> mouseclick = new List<Sample>();
             List<Sample> mouseclickaverage = new List<Sample>();
             List<Sample> mouseclickdeviation = new List<Sample>();
-            List<Sample> avgspeed = new List<Sample>();
+            List<Sample> pauseTime = new List<Sample>();
             TrajectoryContainer container = new TrajectoryContainer();
             LinkedHashMap<string, Statistics> keystats = new LinkedHashMap<string, Statistics>();
             Statistics totaltimestats = new Statistics();
@@ -3604,23 +3602,21 @@ namespace JalneTec
                                     startx = x;
                                     starty = y;
                                 }
-                                // lastMode codes match MOUSEMOVE (3), MOUSEDOWN (0) and MOUSEUP
-                                // (1).
-                                lastMode = 3;
+                                lastMode = MOUSEMOVE;
                             }
                             else if (field.Equals("md") || field.Equals("1"))
                             {
                                 x = (int)a.Value<double>(1);
                                 y = (int)a.Value<double>(2);
                                 time = a.Value<long>(3);
-                                lastMode = 0;
+                                lastMode = MOUSEDOWN;
                             }
                             else if (field.Equals("mu") || field.Equals("2"))
                             {
                                 x = (int)a.Value<double>(1);
                                 y = (int)a.Value<double>(2);
                                 time = a.Value<long>(3);
-                                lastMode = 1;
+                                lastMode = MOUSEUP;
                             }
 
                             // The gaps telescope: totalTime ends as the time since the last "t"
@@ -3695,7 +3691,7 @@ namespace JalneTec
                                 distance = 0;
                                 points = new List<Point>();
                             }
-                            if (lastMode == 3)
+                            if (lastMode == MOUSEMOVE)
                             {
                                 // Only moves that change the position enter the trajectory.
                                 if (AltCalcPyth(x - lastx, y - lasty) > 0)
@@ -3704,7 +3700,7 @@ namespace JalneTec
                                     points.Add(new Point(x, y, time));
                                 }
                             }
-                            if (lastMode == 0)
+                            if (lastMode == MOUSEDOWN)
                             {
                                 mouseclickx = x;
                                 mouseclicky = y;
@@ -3712,9 +3708,9 @@ namespace JalneTec
                             }
                             else
                             {
-                                // A click is an up within 20 of the last down that was held longer
-                                // than MOUSECLICKMINTIME (32). Its duration feeds timestats.
-                                if (lastMode == 1 && AltCalcPyth(x - mouseclickx, y - mouseclicky) < 20.0)
+                                // A click is an up within MOUSECLICKRADIUS of the last down that was
+                                // held longer than MOUSECLICKMINTIME. Its duration feeds timestats.
+                                if (lastMode == MOUSEUP && AltCalcPyth(x - mouseclickx, y - mouseclicky) < MOUSECLICKRADIUS)
                                 {
                                     if ((time - mouseclicktime) > MOUSECLICKMINTIME)
                                     {
@@ -3763,8 +3759,8 @@ namespace JalneTec
                 s.index1 = 0;
                 s.index2 = 0;
                 s.value = totaltimestats.average;
-                AddSample(avgspeed, s, currentMode, -1, "ptt", lastMode, 0, s.value, null);
-                profile.AddFeature("PauseTime", avgspeed, false);
+                AddSample(pauseTime, s, currentMode, -1, "ptt", lastMode, 0, s.value, null);
+                profile.AddFeature("PauseTime", pauseTime, false);
             }
 
             if (keystats.Count > 0)
@@ -3874,7 +3870,7 @@ namespace JalneTec
                                 x = (int)a[1].Value<double>();
                                 y = (int)a[2].Value<double>();
                                 time = a[3].Value<int>();
-                                lastMode = 3;
+                                lastMode = MOUSEMOVE;
                                 if (x - lastx != 0 && y - lasty != 0 && i != 0)
                                 {
                                     if (Math.Sign(x - lastx) != Math.Sign(x - lastX) ||
@@ -3902,14 +3898,14 @@ namespace JalneTec
                                 overshootup = true;
                                 downx = x;
                                 downy = y;
-                                lastMode = 0;
+                                lastMode = MOUSEDOWN;
                             }
                             else if (field.Equals("mu") || field.Equals("2"))
                             {
                                 x = (int)a[1].Value<double>();
                                 y = (int)a[2].Value<double>();
                                 time = a[3].Value<int>();
-                                lastMode = 1;
+                                lastMode = MOUSEUP;
                             }
 
                             lastDistance = Math.Sqrt(Math.Pow((double)x - startx, 2) + Math.Pow((double)y - starty, 2));
@@ -3928,15 +3924,15 @@ namespace JalneTec
                                 s.value = (long)(DOUBLE_TO_LONG_PRECISION_CONSTANT * overshootdistance);
                                 ovs.Add(s);
                             }
-                            if (lastMode == 0)
+                            if (lastMode == MOUSEDOWN)
                             {
                                 clickx = x;
                                 clicky = y;
                                 clicktime = time;
                             }
-                            else if (lastMode == 1)
+                            else if (lastMode == MOUSEUP)
                             {
-                                if (AltCalcPyth(x - clickx, y - clicky) < 20 && time - clicktime > MOUSECLICKMINTIME)
+                                if (AltCalcPyth(x - clickx, y - clicky) < MOUSECLICKRADIUS && time - clicktime > MOUSECLICKMINTIME)
                                 {
                                     s = new Sample();
                                     s.index1 = currentPosition;
@@ -4250,7 +4246,7 @@ namespace JalneTec
         /// Scales training strength with the session weight as sqrt(min(weight / end, 1)). end is
         /// 150 for desktop text, 250 for mobile text, 20 for mouse and gesture, and 300 otherwise.
         /// Desktop weight 37.5 gives sqrt(0.25) = 0.5; 150 or more gives 1. Weight 0 returns the
-        /// fixed TRAININGAGGRESSIVNESS.
+        /// fixed TRAININGAGGRESSIVENESS.
         /// </summary>
         private double GetTrainingAggressiveness(double weight, int mode)
         {
@@ -4258,7 +4254,7 @@ namespace JalneTec
             double updateEndValue = 300.0;
             if (weight == 0)
             {
-                return TRAININGAGGRESSIVNESS;
+                return TRAININGAGGRESSIVENESS;
             }
             switch (mode)
             {
@@ -4289,15 +4285,15 @@ namespace JalneTec
 
             // This static flag is set for the duration and reset only on a normal return.
             Profile.INIT_SETTINGS = true;
-            String mode = "";
+            String device = "";
 
-            if (mode == null)
+            if (device == null)
             {
-                mode = UserAgentParser.GetType(userAgent, moduleSettings.Value<JArray>("userAgentMap"));
+                device = UserAgentParser.GetType(userAgent, moduleSettings.Value<JArray>("userAgentMap"));
             }
-            else if (mode.Equals(""))
+            else if (device.Equals(""))
             {
-                mode = UserAgentParser.GetType(userAgent, moduleSettings.Value<JArray>("userAgentMap"));
+                device = UserAgentParser.GetType(userAgent, moduleSettings.Value<JArray>("userAgentMap"));
             }
             for (int i = 0; i < in_data.Count; i++)
             {
@@ -4312,7 +4308,6 @@ namespace JalneTec
                         // timings].
                         if (type.Equals("c"))
                         {
-                            String mousename = ModuleFunctions.getMouseName(mode);
                             timings = data_targ.Value<JArray>(1);
                         }
                         else
@@ -4320,7 +4315,7 @@ namespace JalneTec
                             String targ = data_targ.Value<string>(1);
                             timings = data_targ.Value<JArray>(2);
                         }
-                        int currentMode = GetMode(mode, type);
+                        int currentMode = GetMode(device, type);
 
                         Profile temp = new Profile();
 
@@ -4459,9 +4454,9 @@ namespace JalneTec
                 catch (Exception) { }
             }
 
-            Classifier suspectsCombiner = null;
-            Classifier currentReportCombiner = null;
             Classifier sessionCombiner = null;
+            Classifier targetCombiner = null;
+            Classifier reportCombiner = null;
 
             // Three combiner levels: target_classifier builds the per-field combiner,
             // report_classifier the one merging fields into this report, and session_classifier
@@ -4470,19 +4465,34 @@ namespace JalneTec
             switch (target_classifier)
             {
                 case HYBRIDCLASSIFIER:
-                    currentReportCombiner = new HybridClassifier();
+                    targetCombiner = new HybridClassifier();
                     break;
                 case NORVERACLASSIFIER:
-                    currentReportCombiner = new NorveraClassifier();
+                    targetCombiner = new NorveraClassifier();
                     break;
                 case WEIGHTEDSUMCLASSIFIER:
-                    currentReportCombiner = new WeightedSumClassifier();
+                    targetCombiner = new WeightedSumClassifier();
                     break;
                 default:
-                    currentReportCombiner = new HybridClassifier();
+                    targetCombiner = new HybridClassifier();
                     break;
             }
             switch (report_classifier)
+            {
+                case HYBRIDCLASSIFIER:
+                    reportCombiner = new HybridClassifier();
+                    break;
+                case NORVERACLASSIFIER:
+                    reportCombiner = new NorveraClassifier();
+                    break;
+                case WEIGHTEDSUMCLASSIFIER:
+                    reportCombiner = new WeightedSumClassifier();
+                    break;
+                default:
+                    reportCombiner = new HybridClassifier();
+                    break;
+            }
+            switch (session_classifier)
             {
                 case HYBRIDCLASSIFIER:
                     sessionCombiner = new HybridClassifier();
@@ -4495,21 +4505,6 @@ namespace JalneTec
                     break;
                 default:
                     sessionCombiner = new HybridClassifier();
-                    break;
-            }
-            switch (session_classifier)
-            {
-                case HYBRIDCLASSIFIER:
-                    suspectsCombiner = new HybridClassifier();
-                    break;
-                case NORVERACLASSIFIER:
-                    suspectsCombiner = new NorveraClassifier();
-                    break;
-                case WEIGHTEDSUMCLASSIFIER:
-                    suspectsCombiner = new WeightedSumClassifier();
-                    break;
-                default:
-                    suspectsCombiner = new HybridClassifier();
                     break;
             }
 
@@ -4541,7 +4536,7 @@ namespace JalneTec
                 }
                 if (inputTargetObservation != null)
                 {
-                    suspectsCombiner.AddObservation(inputTargetObservation);
+                    sessionCombiner.AddObservation(inputTargetObservation);
                 }
 
                 #region Parse Input Targets
@@ -4827,8 +4822,8 @@ namespace JalneTec
                                             if (targets.Count > targetindex)
                                             {
                                                 JObject element = targets[targetindex].Value<JObject>();
-                                                String iname = element["target"].Value<string>();
-                                                if (iname == target)
+                                                String storedName = element["target"].Value<string>();
+                                                if (storedName == target)
                                                 {
                                                     targetObject = element;
                                                     found = true;
@@ -5022,13 +5017,13 @@ namespace JalneTec
                                                     scores.AddRange(current.scores);
                                                 }
 
-                                                currentReportCombiner.Clear();
-                                                currentReportCombiner.AddObservations(tscores);
+                                                targetCombiner.Clear();
+                                                targetCombiner.AddObservations(tscores);
 
                                                 double rweight;
                                                 if (weights.TryGetValue(target, out rweight))
                                                 {
-                                                    currentReportCombiner.ModWeight(rweight);
+                                                    targetCombiner.ModWeight(rweight);
                                                 }
 
                                                 long training = current.GetTrainingLevel();
@@ -5043,17 +5038,17 @@ namespace JalneTec
                                                 }
 
                                                 // The threshold after which the target is seen as 'trained'
-                                                double threshhold;
-                                                if (!recognitionRatioProbs.TryGetValue(target, out threshhold))
+                                                double threshold;
+                                                if (!recognitionRatioProbs.TryGetValue(target, out threshold))
                                                 {
-                                                    threshhold = DEFAULT_MINRECOGNITION;
+                                                    threshold = DEFAULT_MINRECOGNITION;
                                                 }
 
                                                 // The lower boundary of the recognition ratio once the target has enough updates
-                                                double misc_threshold;
-                                                if (!recognitionRatioProbsMin.TryGetValue(target, out misc_threshold))
+                                                double lowerThreshold;
+                                                if (!recognitionRatioProbsMin.TryGetValue(target, out lowerThreshold))
                                                 {
-                                                    misc_threshold = DEFAULT_MINRECOGNITION_AFTERUPDATELIM;
+                                                    lowerThreshold = DEFAULT_MINRECOGNITION_AFTERUPDATELIM;
                                                 }
 
                                                 // don't do the match for fake accounts - this wouldn't change a thing anyway
@@ -5087,18 +5082,18 @@ namespace JalneTec
                                                     // at 0.3 make the session trained; 4 updates at 0.5
                                                     // are scored and written but left out of the report
                                                     // combiner.
-                                                    if (updateCount < minprofile && recognitionRatio >= threshhold)
+                                                    if (updateCount < minprofile && recognitionRatio >= threshold)
                                                     {
                                                         istargettrained = true;
-                                                        sessionCombiner.AddClassifier(currentReportCombiner);
+                                                        reportCombiner.AddClassifier(targetCombiner);
                                                     }
-                                                    else if (updateCount >= minprofile && recognitionRatio >= misc_threshold)
+                                                    else if (updateCount >= minprofile && recognitionRatio >= lowerThreshold)
                                                     {
                                                         istargettrained = true;
                                                         trained = true;
                                                         isTrained = true;
 
-                                                        sessionCombiner.AddClassifier(currentReportCombiner);
+                                                        reportCombiner.AddClassifier(targetCombiner);
                                                     }
                                                 }
                                                 else if (updateCount >= minprofile)
@@ -5110,7 +5105,7 @@ namespace JalneTec
                                                     trained = true;
                                                     isTrained = true;
 
-                                                    sessionCombiner.AddClassifier(currentReportCombiner);
+                                                    reportCombiner.AddClassifier(targetCombiner);
                                                 }
                                                 // anyTargetTrained latches true once any field
                                                 // counts as trained. This includes the low-update,
@@ -5129,10 +5124,10 @@ namespace JalneTec
                                                 // targetObject is either the stored element, so
                                                 // these writes change the report directly, or a new
                                                 // object appended below.
-                                                targetObject["score"] = currentReportCombiner.Score;
-                                                targetObject["confidence"] = currentReportCombiner.Confidence;
-                                                targetObject["trust"] = currentReportCombiner.Trust;
-                                                targetObject["weight"] = currentReportCombiner.Weight;
+                                                targetObject["score"] = targetCombiner.Score;
+                                                targetObject["confidence"] = targetCombiner.Confidence;
+                                                targetObject["trust"] = targetCombiner.Trust;
+                                                targetObject["weight"] = targetCombiner.Weight;
                                                 targetObject["target"] = target;
                                                 targetObject["type"] = type;
                                                 targetObject["updates"] = updateCount;
@@ -5209,12 +5204,12 @@ namespace JalneTec
                             // scores are left untouched.
                             if (targetindex > 0)
                             {
-                                sessionCombiner.ModWeight(weightForIpAndUa);
+                                reportCombiner.ModWeight(weightForIpAndUa);
 
-                                report["score"] = sessionCombiner.Score;
-                                report["confidence"] = sessionCombiner.Confidence;
-                                report["trust"] = sessionCombiner.Trust;
-                                report["weight"] = sessionCombiner.Weight;
+                                report["score"] = reportCombiner.Score;
+                                report["confidence"] = reportCombiner.Confidence;
+                                report["trust"] = reportCombiner.Trust;
+                                report["weight"] = reportCombiner.Weight;
                                 report["isTrained"] = isTrained;
                                 report["isDataCorrupted"] = isDataCorrupted;
                                 if (useRecognitionRatio)
@@ -5249,12 +5244,12 @@ namespace JalneTec
                             {
                                 if (trained)
                                 {
-                                    suspectsCombiner.AddClassifier(sessionCombiner);
+                                    sessionCombiner.AddClassifier(reportCombiner);
                                 }
-                                in_session["score"] = suspectsCombiner.Score;
-                                in_session["confidence"] = suspectsCombiner.Confidence;
-                                in_session["trust"] = suspectsCombiner.Trust;
-                                in_session["weight"] = suspectsCombiner.Weight;
+                                in_session["score"] = sessionCombiner.Score;
+                                in_session["confidence"] = sessionCombiner.Confidence;
+                                in_session["trust"] = sessionCombiner.Trust;
+                                in_session["weight"] = sessionCombiner.Weight;
                                 if (useRecognitionRatio)
                                 {
                                     in_session["recognitionRatio"] = sessionRecognitionRatio;
@@ -5371,7 +5366,7 @@ namespace JalneTec
             if (in_session != null)
             {
                 // Value<double> yields 0 when "weight" is missing. NaN is mapped to 0 as well,
-                // which selects the fixed TRAININGAGGRESSIVNESS.
+                // which selects the fixed TRAININGAGGRESSIVENESS.
                 double weight = in_session.Value<double>("weight");
                 if (double.IsNaN(weight))
                 {
@@ -5430,7 +5425,7 @@ namespace JalneTec
                                     JArray data_targ = targetsInReport[j].Value<JArray>();
 
                                     String dev = sessionReport.Value<string>("device");
-                                    String moddev = sessionReport.Value<string>("modelname");
+                                    String modelName = sessionReport.Value<string>("modelname");
                                     if (dev == null || dev == "")
                                     {
                                         JArray map = null;
@@ -5470,22 +5465,22 @@ namespace JalneTec
                                             {
                                                 int currentmode = GetMode(dev, type);
 
-                                                Profile moddevpro = null;
-                                                if (!String.IsNullOrEmpty(moddev))
+                                                Profile modelProfile = null;
+                                                if (!String.IsNullOrEmpty(modelName))
                                                 {
-                                                    profiles.TryGetValue(Triple<string, string, string>.Create(moddev, target, type), out moddevpro);
-                                                    if (moddevpro == null)
+                                                    profiles.TryGetValue(Triple<string, string, string>.Create(modelName, target, type), out modelProfile);
+                                                    if (modelProfile == null)
                                                     {
-                                                        moddevpro = new Profile();
-                                                        profiles[Triple<string, string, string>.Create(moddev, target, type)] = moddevpro;
+                                                        modelProfile = new Profile();
+                                                        profiles[Triple<string, string, string>.Create(modelName, target, type)] = modelProfile;
                                                     }
                                                 }
 
-                                                Profile gpro;
-                                                if (!profiles.TryGetValue(Triple<string, string, string>.Create(dev, "default", "default"), out gpro))
+                                                Profile defaultProfile;
+                                                if (!profiles.TryGetValue(Triple<string, string, string>.Create(dev, "default", "default"), out defaultProfile))
                                                 {
-                                                    gpro = new Profile();
-                                                    profiles[Triple<string, string, string>.Create(dev, "default", "default")] = gpro;
+                                                    defaultProfile = new Profile();
+                                                    profiles[Triple<string, string, string>.Create(dev, "default", "default")] = defaultProfile;
                                                 }
 
 
@@ -5530,45 +5525,45 @@ namespace JalneTec
 
                                                 // As in MatchModule, settings follow the parse
                                                 // because they depend on the parsed features.
-                                                List<FeatureSettings> mappo = GetSettings(dev, type, target, pro.features);
+                                                List<FeatureSettings> fieldSettings = GetSettings(dev, type, target, pro.features);
 
-                                                pro.SetFeatureSettings(mappo);
+                                                pro.SetFeatureSettings(fieldSettings);
                                                 if (!ignoreEnv)
                                                 {
                                                     // Samples are copied to the environment and model
                                                     // profiles before any training, so all three train
                                                     // on the same parsed data.
-                                                    gpro.copyFeatureVector(pro);
-                                                    gpro.SetFeatureSettings(mappo);
+                                                    defaultProfile.copyFeatureVector(pro);
+                                                    defaultProfile.SetFeatureSettings(fieldSettings);
                                                 }
-                                                if (moddevpro != null)
+                                                if (modelProfile != null)
                                                 {
-                                                    moddevpro.copyFeatureVector(pro);
-                                                    moddevpro.SetFeatureSettings(mappo);
+                                                    modelProfile.copyFeatureVector(pro);
+                                                    modelProfile.SetFeatureSettings(fieldSettings);
                                                 }
                                                 List<Profile> list = new List<Profile>();
 
                                                 // if a modeldevice is defined then the profile is trained with both
-                                                if (moddevpro != null)
+                                                if (modelProfile != null)
                                                 {
                                                     list.Add(pro); // initial profile
-                                                    list.Add(gpro); // environment profile
+                                                    list.Add(defaultProfile); // environment profile
                                                     // The model profile trains first, against pro and
-                                                    // gpro as they stand before their own Train calls
-                                                    // below.
-                                                    moddevpro.Train(list, trainingAggressiveness);
+                                                    // defaultProfile as they stand before their own
+                                                    // Train calls below.
+                                                    modelProfile.Train(list, trainingAggressiveness);
                                                 }
                                                 list = new List<Profile>();
-                                                list.Add(gpro);
+                                                list.Add(defaultProfile);
                                                 pro.Train(list, trainingAggressiveness);
 
                                                 // now train the enviroment
                                                 if (!ignoreEnv)
                                                 {
                                                     list = null;
-                                                    // pro has already trained against gpro's state
-                                                    // before this update.
-                                                    gpro.Train(list, trainingAggressiveness);
+                                                    // pro has already trained against defaultProfile's
+                                                    // state before this update.
+                                                    defaultProfile.Train(list, trainingAggressiveness);
                                                 }
                                             }
                                         }
@@ -5660,9 +5655,9 @@ namespace JalneTec
             currentMode = mode;
             if (currentMode == MOBILEGESTURE)
             {
-                // TRAININGAGGRESSIVNESS is static, so this applies to every instance and stays
+                // TRAININGAGGRESSIVENESS is static, so this applies to every instance and stays
                 // after switching to another mode.
-                TRAININGAGGRESSIVNESS = PRESSURE_FILTER;
+                TRAININGAGGRESSIVENESS = PRESSURE_FILTER;
             }
         }
 
@@ -5675,7 +5670,6 @@ namespace JalneTec
             }
             foreach (KeyValuePair<Triple<string, string, string>, Profile> item in profiles)
             {
-                Triple<string, string, string> _ = item.Key;
                 Profile profile = item.Value;
 
                 trained &= profile.GetInsertions() > 10;
