@@ -4858,7 +4858,7 @@ namespace JalneTec
                                             }
 
                                             int currentmode = GetMode(device, type);
-                                            JArray jprofile = null;
+                                            JArray modelProfileJson = null;
                                             // Three stored profiles can apply: (model, target,
                                             // type), (device, target, type) and the device default
                                             // (device, "default", "default"). Scoring needs the
@@ -4866,41 +4866,41 @@ namespace JalneTec
                                             // placeholder below is written.
                                             if (deviceType != null)
                                             {
-                                                jsonprofiles.TryGetValue(Triple<string, string, string>.Create(deviceType, target, type), out jprofile);
+                                                jsonprofiles.TryGetValue(Triple<string, string, string>.Create(deviceType, target, type), out modelProfileJson);
                                             }
 
-                                            JArray jprofile2 = null;
-                                            jsonprofiles.TryGetValue(Triple<string, string, string>.Create(device, target, type), out jprofile2);
+                                            JArray fieldProfileJson = null;
+                                            jsonprofiles.TryGetValue(Triple<string, string, string>.Create(device, target, type), out fieldProfileJson);
 
-                                            JArray jprofile3 = null;
-                                            jsonprofiles.TryGetValue(Triple<string, string, string>.Create(device, "default", "default"), out jprofile3);
+                                            JArray defaultProfileJson = null;
+                                            jsonprofiles.TryGetValue(Triple<string, string, string>.Create(device, "default", "default"), out defaultProfileJson);
 
-                                            if (jprofile2 != null || jprofile3 != null)
+                                            if (fieldProfileJson != null || defaultProfileJson != null)
                                             {
                                                 List<Profile> targetReferences = new List<Profile>();
                                                 bool isProfileCorrupted = false;
 
-                                                if (jprofile != null)
+                                                if (modelProfileJson != null)
                                                 {
-                                                    Profile temppro = null;
-                                                    profiles.TryGetValue(Triple<string, string, string>.Create(deviceType, target, type), out temppro);
-                                                    if (temppro == null)
+                                                    Profile modelProfile = null;
+                                                    profiles.TryGetValue(Triple<string, string, string>.Create(deviceType, target, type), out modelProfile);
+                                                    if (modelProfile == null)
                                                     {
-                                                        temppro = new Profile();
-                                                        profiles[Triple<string, string, string>.Create(deviceType, target, type)] = temppro;
+                                                        modelProfile = new Profile();
+                                                        profiles[Triple<string, string, string>.Create(deviceType, target, type)] = modelProfile;
                                                         try
                                                         {
                                                             // A profile that fails to load stays cached, empty,
                                                             // and only sets isProfileCorrupted. The match still
                                                             // runs.
-                                                            temppro.Load(jprofile);
+                                                            modelProfile.Load(modelProfileJson);
                                                         }
                                                         catch (Exception)
                                                         {
                                                             isProfileCorrupted = true;
                                                         }
                                                     }
-                                                    targetReferences.Add(temppro);
+                                                    targetReferences.Add(modelProfile);
                                                 }
                                                 else
                                                 {
@@ -4921,7 +4921,7 @@ namespace JalneTec
                                                     profiles[Triple<string, string, string>.Create(device, target, type)] = current;
                                                     try
                                                     {
-                                                        current.Load(jprofile2);
+                                                        current.Load(fieldProfileJson);
                                                     }
                                                     catch (Exception)
                                                     {
@@ -4930,20 +4930,20 @@ namespace JalneTec
                                                     targetReferences.Add(current);
                                                 }
 
-                                                Profile current2;
-                                                if (!profiles.TryGetValue(Triple<string, string, string>.Create(device, "default", "default"), out current2))
+                                                Profile defaultProfile;
+                                                if (!profiles.TryGetValue(Triple<string, string, string>.Create(device, "default", "default"), out defaultProfile))
                                                 {
-                                                    current2 = new Profile();
-                                                    profiles[Triple<string, string, string>.Create(device, "default", "default")] = current2;
+                                                    defaultProfile = new Profile();
+                                                    profiles[Triple<string, string, string>.Create(device, "default", "default")] = defaultProfile;
                                                     try
                                                     {
-                                                        current2.Load(jprofile3);
+                                                        defaultProfile.Load(defaultProfileJson);
                                                     }
                                                     catch (Exception)
                                                     {
                                                         isProfileCorrupted = true;
                                                     }
-                                                    targetReferences.Add(current2);
+                                                    targetReferences.Add(defaultProfile);
                                                 }
 
                                                 // Runs before the parse below, which adds this
@@ -4988,7 +4988,7 @@ namespace JalneTec
                                                 List<FeatureSettings> targetfeaturesettings = GetSettings(device, type, target, current.features);
 
                                                 current.SetFeatureSettings(targetfeaturesettings);
-                                                current2.SetFeatureSettings(targetfeaturesettings);
+                                                defaultProfile.SetFeatureSettings(targetfeaturesettings);
 
                                                 if (istargetDataCorrupted)
                                                 {
