@@ -320,7 +320,7 @@ namespace JalneTec
             JArray jProfile = new JArray();
             JArray jversion = new JArray();
             jversion.Add("version");
-            jversion.Add("NorveraFuzzy 7.37");
+            jversion.Add(NorveraFuzzy.VERSION);
             jProfile.Add(jversion);
             JArray jglobal = new JArray();
             jglobal.Add("global");
@@ -333,15 +333,15 @@ namespace JalneTec
             // which reads indexes 6 to 11.
             if (!Double.IsInfinity(global.probability) && !Double.IsNaN(global.probability))
             {
-                jglobal.Add((double)global.probability);
+                jglobal.Add(global.probability);
             }
             else
             {
                 jglobal.Add((double)-1);
             }
-            jglobal.Add((double)global.keyflight.average);
+            jglobal.Add(global.keyflight.average);
             jglobal.Add(global.keyflight.amount);
-            jglobal.Add((double)global.keypress.average);
+            jglobal.Add(global.keypress.average);
             jglobal.Add(global.keypress.amount);
             jglobal.Add(global.keyflight.variance);
             jglobal.Add(global.keypress.variance);
@@ -482,7 +482,7 @@ namespace JalneTec
                 printFeatureVector(id, samples, doubleindex);
             }
             // check if signal is not a null signal
-            bool signalOfNoConsequence = true;
+            bool signalOfConsequence = true;
             if (samples.Count > 2)
             {
                 double sumX = 0;
@@ -502,13 +502,13 @@ namespace JalneTec
                 // samples are always accepted.
                 if (Math.Abs(variance) < 1e-07)
                 {
-                    signalOfNoConsequence = false;
+                    signalOfConsequence = false;
                 }
             }
 
             // An empty sample list leaves any earlier samples for this id in place. The stored
             // list is assigned by reference, not copied.
-            if (samples.Count > 0 && signalOfNoConsequence)
+            if (samples.Count > 0 && signalOfConsequence)
             {
                 Feature fvector;
                 if (!features.TryGetValue(id, out fvector))
@@ -522,7 +522,7 @@ namespace JalneTec
             }
             if (INIT_SETTINGS)
             {
-                if (samples.Count > 0 && signalOfNoConsequence)
+                if (samples.Count > 0 && signalOfConsequence)
                 {
                     Statistics stats = null;
                     featurestatistics.TryGetValue(id, out stats);
