@@ -806,18 +806,18 @@ namespace JalneTec
                         parseerror = true;
                         continue;
                     }
-                    long key1 = entry[0].Value<long>();
-                    long value1 = entry[1].Value<long>();
+                    long key = entry[0].Value<long>();
+                    long value = entry[1].Value<long>();
 
-                    if (key1 == 0)
+                    if (key == 0)
                     {
-                        sequenceHashCode = ((sequenceHashCode << 5) + sequenceHashCode) + value1;
+                        sequenceHashCode = ((sequenceHashCode << 5) + sequenceHashCode) + value;
                     }
 
                     // A value of -5 discards every sample collected so far in this field. Timing
                     // state (last key times, hash, sequence start, pressure flag) is kept, and
                     // this entry is still processed after the reset.
-                    if (value1 == -5)
+                    if (value == -5)
                     {
                         keyflight = new List<Sample>();
                         keypress = new List<Sample>();
@@ -879,34 +879,34 @@ namespace JalneTec
                             pres = entry[3].Value<long>();
                             if (pres != 0)
                             {
-                                if (key1 == 0)
+                                if (key == 0)
                                 {
                                     s = new Sample();
-                                    s.index1 = value1;
+                                    s.index1 = value;
                                     s.value = pres;
-                                    AddSample(pressureSamples, s, currentMode, SINGLEINDEX, "pr", key1, value1, pres, entry);
+                                    AddSample(pressureSamples, s, currentMode, SINGLEINDEX, "pr", key, value, pres, entry);
                                 }
                             }
                             angle = entry[7].Value<long>();
                             if (angle != 0)
                             {
-                                if (key1 == 0)
+                                if (key == 0)
                                 {
                                     s = new Sample();
-                                    s.index1 = value1;
+                                    s.index1 = value;
                                     s.value = angle;
-                                    AddSample(angleSamples, s, currentMode, SINGLEINDEX, "ang", key1, value1, angle, entry);
+                                    AddSample(angleSamples, s, currentMode, SINGLEINDEX, "ang", key, value, angle, entry);
                                 }
                             }
                             power = entry[8].Value<long>();
                             if (power != 0)
                             {
-                                if (key1 == 0)
+                                if (key == 0)
                                 {
                                     s = new Sample();
-                                    s.index1 = value1;
+                                    s.index1 = value;
                                     s.value = power;
-                                    AddSample(powerSamples, s, currentMode, SINGLEINDEX, "pow", key1, value1, power, entry);
+                                    AddSample(powerSamples, s, currentMode, SINGLEINDEX, "pow", key, value, power, entry);
                                 }
                             }
                         }
@@ -917,15 +917,15 @@ namespace JalneTec
                             if (len > 3)
                             {
                                 pres = (long)(entry[3].Value<double>() * DOUBLE_TO_LONG_PRECISION_CONSTANT);
-                                if (pres != 0 && key1 == 0)
+                                if (pres != 0 && key == 0)
                                 {
                                     s = new Sample();
-                                    s.index1 = value1;
+                                    s.index1 = value;
                                     s.value = pres;
-                                    AddSample(pressureSamples, s, currentMode, DOUBLEINDEX, "pr", key1, value1, pres, entry);
+                                    AddSample(pressureSamples, s, currentMode, DOUBLEINDEX, "pr", key, value, pres, entry);
                                 }
                             }
-                            if (len > 6 && key1 == 0)
+                            if (len > 6 && key == 0)
                             {
                                 double? a = entry[4].Value<double?>();
                                 double? b = entry[5].Value<double?>();
@@ -949,11 +949,11 @@ namespace JalneTec
                                 // Vector length of the scaled components.
                                 accel = (long)Math.Sqrt(Math.Pow(accelerationX, 2) + Math.Pow(accelerationY, 2) + Math.Pow(accelerationZ, 2));
                                 s = new Sample();
-                                s.index1 = value1;
+                                s.index1 = value;
                                 s.value = accel;
-                                AddSample(accelerationSamples, s, currentMode, DOUBLEINDEX, "ac", key1, value1, accel, entry);
+                                AddSample(accelerationSamples, s, currentMode, DOUBLEINDEX, "ac", key, value, accel, entry);
                             }
-                            if (len > 8 && key1 == 0)
+                            if (len > 8 && key == 0)
                             {
                                 double? a = entry[8].Value<double?>();
                                 double? b = entry[9].Value<double?>();
@@ -972,17 +972,17 @@ namespace JalneTec
                                 long gyroAY = (long)(b.Value * DOUBLE_TO_LONG_PRECISION_CONSTANT);
                                 long gyroAZ = (long)(c.Value * DOUBLE_TO_LONG_PRECISION_CONSTANT);
                                 s = new Sample();
-                                s.index1 = value1;
+                                s.index1 = value;
                                 s.value = gyroAX;
-                                AddSample(gyxSamples, s, currentMode, DOUBLEINDEX, "gyx", key1, value1, gyroAX, entry);
+                                AddSample(gyxSamples, s, currentMode, DOUBLEINDEX, "gyx", key, value, gyroAX, entry);
                                 s = new Sample();
-                                s.index1 = value1;
+                                s.index1 = value;
                                 s.value = gyroAY;
-                                AddSample(gyySamples, s, currentMode, DOUBLEINDEX, "gyy", key1, value1, gyroAY, entry);
+                                AddSample(gyySamples, s, currentMode, DOUBLEINDEX, "gyy", key, value, gyroAY, entry);
                                 s = new Sample();
-                                s.index1 = value1;
+                                s.index1 = value;
                                 s.value = gyroAZ;
-                                AddSample(gyzSamples, s, currentMode, DOUBLEINDEX, "gyz", key1, value1, gyroAZ, entry);
+                                AddSample(gyzSamples, s, currentMode, DOUBLEINDEX, "gyz", key, value, gyroAZ, entry);
                             }
                         }
                     }
@@ -1011,7 +1011,7 @@ namespace JalneTec
                             // count on key-down only; motion tags count on key-up only.
                             if (t == "pr" || t == "0")
                             {
-                                if (key1 == 0)
+                                if (key == 0)
                                 {
                                     double? a = array[1].Value<double?>();
                                     if (a == null)
@@ -1037,20 +1037,20 @@ namespace JalneTec
                                         if (pres > 0)
                                         {
                                             s = new Sample();
-                                            s.index1 = value1;
-                                            s.index2 = key1;
+                                            s.index1 = value;
+                                            s.index2 = key;
                                             s.value = pres;
                                             // Format 2 marks the tagged layout for the listener.
                                             // SINGLEINDEX and DOUBLEINDEX mark the two flat
                                             // layouts, and -1 marks timing-derived samples.
-                                            AddSample(pressureSamples, s, currentMode, 2, t, key1, value1, pres, entry);
+                                            AddSample(pressureSamples, s, currentMode, 2, t, key, value, pres, entry);
                                         }
                                     }
                                 }
                             }
                             else if (t == "prmax" || t == "2")
                             {
-                                if (key1 == 0)
+                                if (key == 0)
                                 {
                                     double? a = array[1].Value<double?>();
                                     if (a == null)
@@ -1069,17 +1069,17 @@ namespace JalneTec
                                         if (pres > 0)
                                         {
                                             s = new Sample();
-                                            s.index1 = value1;
-                                            s.index2 = key1;
+                                            s.index1 = value;
+                                            s.index2 = key;
                                             s.value = pres;
-                                            AddSample(prmaxSamples, s, currentMode, 2, t, key1, value1, pres, entry);
+                                            AddSample(prmaxSamples, s, currentMode, 2, t, key, value, pres, entry);
                                         }
                                     }
                                 }
                             }
                             else if (t == "prmin" || t == "3")
                             {
-                                if (key1 == 0)
+                                if (key == 0)
                                 {
                                     double? a = array[1].Value<double?>();
                                     if (a == null)
@@ -1098,17 +1098,17 @@ namespace JalneTec
                                         if (pres > 0)
                                         {
                                             s = new Sample();
-                                            s.index1 = value1;
-                                            s.index2 = key1;
+                                            s.index1 = value;
+                                            s.index2 = key;
                                             s.value = pres;
-                                            AddSample(prminSamples, s, currentMode, 2, t, key1, value1, pres, entry);
+                                            AddSample(prminSamples, s, currentMode, 2, t, key, value, pres, entry);
                                         }
                                     }
                                 }
                             }
                             else if (t == "prvar" || t == "1")
                             {
-                                if (key1 == 0)
+                                if (key == 0)
                                 {
                                     double? a = array[1].Value<double?>();
                                     if (a == null)
@@ -1127,17 +1127,17 @@ namespace JalneTec
                                         if (pres > 0)
                                         {
                                             s = new Sample();
-                                            s.index1 = value1;
-                                            s.index2 = key1;
+                                            s.index1 = value;
+                                            s.index2 = key;
                                             s.value = pres;
-                                            AddSample(prvarSamples, s, currentMode, 2, t, key1, value1, pres, entry);
+                                            AddSample(prvarSamples, s, currentMode, 2, t, key, value, pres, entry);
                                         }
                                     }
                                 }
                             }
                             else if (t == "pt" || t == "12")
                             {
-                                if (key1 == 0)
+                                if (key == 0)
                                 {
                                     // Needs exactly five elements: tag, x, y, area width, area
                                     // height.
@@ -1151,21 +1151,21 @@ namespace JalneTec
                                     long areax = (long)array[3].Value<double>();
                                     long areay = (long)array[4].Value<double>();
                                     s = new Sample();
-                                    s.index1 = value1;
-                                    s.index2 = key1;
+                                    s.index1 = value;
+                                    s.index2 = key;
                                     s.value = (DOUBLE_TO_LONG_PRECISION_CONSTANT * ptx) / areax;
                                     s.value = ptx; // absolute
-                                    AddSample(xbuttonSamples, s, currentMode, 2, "ptx", key1, value1, s.value, entry);
+                                    AddSample(xbuttonSamples, s, currentMode, 2, "ptx", key, value, s.value, entry);
                                     s = new Sample();
-                                    s.index1 = value1;
+                                    s.index1 = value;
                                     s.value = (DOUBLE_TO_LONG_PRECISION_CONSTANT * pty) / areay;
                                     s.value = pty; // absolute
-                                    AddSample(ybuttonSamples, s, currentMode, 2, "pty", key1, value1, s.value, entry);
+                                    AddSample(ybuttonSamples, s, currentMode, 2, "pty", key, value, s.value, entry);
                                 }
                             }
                             else if (t == "ac" || t == "4" || t == "al")
                             {
-                                if (key1 == 1)
+                                if (key == 1)
                                 {
                                     if (array.Count != 4)
                                     {
@@ -1194,16 +1194,16 @@ namespace JalneTec
                                     if (allabs > ACCELEROMETER_FILTER_THRESHOLD)
                                     {
                                         s = new Sample();
-                                        s.index1 = value1;
-                                        s.index2 = key1;
+                                        s.index1 = value;
+                                        s.index2 = key;
                                         s.value = allabs;
-                                        AddSample(accelerationSamples, s, currentMode, 2, t, key1, value1, allabs, entry);
+                                        AddSample(accelerationSamples, s, currentMode, 2, t, key, value, allabs, entry);
                                     }
                                 }
                             }
                             else if (t == "acmax" || t == "6" || t == "almax")
                             {
-                                if (key1 == 1)
+                                if (key == 1)
                                 {
                                     if (array.Count != 4)
                                     {
@@ -1230,16 +1230,16 @@ namespace JalneTec
                                     if (max > ACCELEROMETER_FILTER_THRESHOLD)
                                     {
                                         s = new Sample();
-                                        s.index1 = value1;
-                                        s.index2 = key1;
+                                        s.index1 = value;
+                                        s.index2 = key;
                                         s.value = max;
-                                        AddSample(acmaxSamples, s, currentMode, 2, t, key1, value1, max, entry);
+                                        AddSample(acmaxSamples, s, currentMode, 2, t, key, value, max, entry);
                                     }
                                 }
                             }
                             else if (t == "acmin" || t == "7" || t == "almin")
                             {
-                                if (key1 == 1)
+                                if (key == 1)
                                 {
                                     if (array.Count != 4)
                                     {
@@ -1266,16 +1266,16 @@ namespace JalneTec
                                     if (min > ACCELEROMETER_FILTER_THRESHOLD)
                                     {
                                         s = new Sample();
-                                        s.index1 = value1;
-                                        s.index2 = key1;
+                                        s.index1 = value;
+                                        s.index2 = key;
                                         s.value = min;
-                                        AddSample(acminSamples, s, currentMode, 2, t, key1, value1, min, entry);
+                                        AddSample(acminSamples, s, currentMode, 2, t, key, value, min, entry);
                                     }
                                 }
                             }
                             else if (t == "acvar" || t == "5" || t == "alvar")
                             {
-                                if (key1 == 1)
+                                if (key == 1)
                                 {
                                     if (array.Count != 4)
                                     {
@@ -1307,16 +1307,16 @@ namespace JalneTec
                                     if (all > ACCELEROMETER_FILTER_THRESHOLD)
                                     {
                                         s = new Sample();
-                                        s.index1 = value1;
-                                        s.index2 = key1;
+                                        s.index1 = value;
+                                        s.index2 = key;
                                         s.value = all;
-                                        AddSample(acvarSamples, s, currentMode, 2, t, key1, value1, all, entry);
+                                        AddSample(acvarSamples, s, currentMode, 2, t, key, value, all, entry);
                                     }
                                 }
                             }
                             else if (t == "gymax" || t == "10")
                             {
-                                if (key1 == 1)
+                                if (key == 1)
                                 {
                                     if (array.Count != 4)
                                     {
@@ -1343,16 +1343,16 @@ namespace JalneTec
                                     if (all > GYROSCOPE_FILTER_THRESHOLD)
                                     {
                                         s = new Sample();
-                                        s.index1 = value1;
-                                        s.index2 = key1;
+                                        s.index1 = value;
+                                        s.index2 = key;
                                         s.value = all;
-                                        AddSample(gymaxSamples, s, currentMode, 2, t, key1, value1, all, entry);
+                                        AddSample(gymaxSamples, s, currentMode, 2, t, key, value, all, entry);
                                     }
                                 }
                             }
                             else if (t == "gymin" || t == "11")
                             {
-                                if (key1 == 1)
+                                if (key == 1)
                                 {
                                     if (array.Count != 4)
                                     {
@@ -1379,16 +1379,16 @@ namespace JalneTec
                                     if (all > GYROSCOPE_FILTER_THRESHOLD)
                                     {
                                         s = new Sample();
-                                        s.index1 = value1;
-                                        s.index2 = key1;
+                                        s.index1 = value;
+                                        s.index2 = key;
                                         s.value = all;
-                                        AddSample(gyminSamples, s, currentMode, 2, t, key1, value1, all, entry);
+                                        AddSample(gyminSamples, s, currentMode, 2, t, key, value, all, entry);
                                     }
                                 }
                             }
                             else if (t == "gyvar" || t == "9")
                             {
-                                if (key1 == 1)
+                                if (key == 1)
                                 {
                                     if (array.Count != 4)
                                     {
@@ -1417,16 +1417,16 @@ namespace JalneTec
                                     if (all > GYROSCOPE_FILTER_THRESHOLD)
                                     {
                                         s = new Sample();
-                                        s.index1 = value1;
-                                        s.index2 = key1;
+                                        s.index1 = value;
+                                        s.index2 = key;
                                         s.value = all;
-                                        AddSample(gyvarSamples, s, currentMode, 2, t, key1, value1, all, entry);
+                                        AddSample(gyvarSamples, s, currentMode, 2, t, key, value, all, entry);
                                     }
                                 }
                             }
                             else if (t == "sx" || t == "13")
                             {
-                                if (key1 == 0)
+                                if (key == 0)
                                 {
                                     if (array.Count != 2)
                                     {
@@ -1442,16 +1442,16 @@ namespace JalneTec
                                     if (shapex.Value > 0)
                                     {
                                         s = new Sample();
-                                        s.index1 = value1;
-                                        s.index2 = key1;
+                                        s.index1 = value;
+                                        s.index2 = key;
                                         s.value = shapex.Value;
-                                        AddSample(shapexSamples, s, currentMode, 2, t, key1, value1, shapex.Value, entry);
+                                        AddSample(shapexSamples, s, currentMode, 2, t, key, value, shapex.Value, entry);
                                     }
                                 }
                             }
                             else if (t == "sxmax" || t == "15")
                             {
-                                if (key1 == 0)
+                                if (key == 0)
                                 {
                                     if (array.Count != 2)
                                     {
@@ -1467,16 +1467,16 @@ namespace JalneTec
                                     if (shapexmax.Value > 0)
                                     {
                                         s = new Sample();
-                                        s.index1 = value1;
-                                        s.index2 = key1;
+                                        s.index1 = value;
+                                        s.index2 = key;
                                         s.value = shapexmax.Value;
-                                        AddSample(shapexmaxSamples, s, currentMode, 2, t, key1, value1, shapexmax.Value, entry);
+                                        AddSample(shapexmaxSamples, s, currentMode, 2, t, key, value, shapexmax.Value, entry);
                                     }
                                 }
                             }
                             else if (t == "sxmin" || t == "16")
                             {
-                                if (key1 == 0)
+                                if (key == 0)
                                 {
                                     if (array.Count != 2)
                                     {
@@ -1492,16 +1492,16 @@ namespace JalneTec
                                     if (shapexmin.Value > 0)
                                     {
                                         s = new Sample();
-                                        s.index1 = value1;
-                                        s.index2 = key1;
+                                        s.index1 = value;
+                                        s.index2 = key;
                                         s.value = shapexmin.Value;
-                                        AddSample(shapexminSamples, s, currentMode, 2, t, key1, value1, shapexmin.Value, entry);
+                                        AddSample(shapexminSamples, s, currentMode, 2, t, key, value, shapexmin.Value, entry);
                                     }
                                 }
                             }
                             else if (t == "sxvar" || t == "14")
                             {
-                                if (key1 == 0)
+                                if (key == 0)
                                 {
                                     if (array.Count != 2)
                                     {
@@ -1517,16 +1517,16 @@ namespace JalneTec
                                     if (shapexvar.Value > 0)
                                     {
                                         s = new Sample();
-                                        s.index1 = value1;
-                                        s.index2 = key1;
+                                        s.index1 = value;
+                                        s.index2 = key;
                                         s.value = shapexvar.Value;
-                                        AddSample(shapexvarSamples, s, currentMode, 2, t, key1, value1, shapexvar.Value, entry);
+                                        AddSample(shapexvarSamples, s, currentMode, 2, t, key, value, shapexvar.Value, entry);
                                     }
                                 }
                             }
                             else if (t == "sy" || t == "17")
                             {
-                                if (key1 == 0)
+                                if (key == 0)
                                 {
                                     if (array.Count != 2)
                                     {
@@ -1542,16 +1542,16 @@ namespace JalneTec
                                     if (shapey.Value > 0)
                                     {
                                         s = new Sample();
-                                        s.index1 = value1;
-                                        s.index2 = key1;
+                                        s.index1 = value;
+                                        s.index2 = key;
                                         s.value = shapey.Value;
-                                        AddSample(shapeySamples, s, currentMode, 2, t, key1, value1, shapey.Value, entry);
+                                        AddSample(shapeySamples, s, currentMode, 2, t, key, value, shapey.Value, entry);
                                     }
                                 }
                             }
                             else if (t == "symax" || t == "19")
                             {
-                                if (key1 == 0)
+                                if (key == 0)
                                 {
                                     if (array.Count != 2)
                                     {
@@ -1567,16 +1567,16 @@ namespace JalneTec
                                     if (shapeymax.Value > 0)
                                     {
                                         s = new Sample();
-                                        s.index1 = value1;
-                                        s.index2 = key1;
+                                        s.index1 = value;
+                                        s.index2 = key;
                                         s.value = shapeymax.Value;
-                                        AddSample(shapeymaxSamples, s, currentMode, 2, t, key1, value1, shapeymax.Value, entry);
+                                        AddSample(shapeymaxSamples, s, currentMode, 2, t, key, value, shapeymax.Value, entry);
                                     }
                                 }
                             }
                             else if (t == "symin" || t == "20")
                             {
-                                if (key1 == 0)
+                                if (key == 0)
                                 {
                                     if (array.Count != 2)
                                     {
@@ -1592,16 +1592,16 @@ namespace JalneTec
                                     if (shapeymin.Value > 0)
                                     {
                                         s = new Sample();
-                                        s.index1 = value1;
-                                        s.index2 = key1;
+                                        s.index1 = value;
+                                        s.index2 = key;
                                         s.value = shapeymin.Value;
-                                        AddSample(shapeyminSamples, s, currentMode, 2, t, key1, value1, shapeymin.Value, entry);
+                                        AddSample(shapeyminSamples, s, currentMode, 2, t, key, value, shapeymin.Value, entry);
                                     }
                                 }
                             }
                             else if (t == "syvar" || t == "18")
                             {
-                                if (key1 == 0)
+                                if (key == 0)
                                 {
                                     if (array.Count != 2)
                                     {
@@ -1617,16 +1617,16 @@ namespace JalneTec
                                     if (shapeyvar.Value > 0)
                                     {
                                         s = new Sample();
-                                        s.index1 = value1;
-                                        s.index2 = key1;
+                                        s.index1 = value;
+                                        s.index2 = key;
                                         s.value = shapeyvar.Value;
-                                        AddSample(shapeyvarSamples, s, currentMode, 2, t, key1, value1, shapeyvar.Value, entry);
+                                        AddSample(shapeyvarSamples, s, currentMode, 2, t, key, value, shapeyvar.Value, entry);
                                     }
                                 }
                             }
                             else if (t == "gy" || t == "8")
                             {
-                                if (key1 == 1)
+                                if (key == 1)
                                 {
                                     if (array.Count != 4)
                                     {
@@ -1653,10 +1653,10 @@ namespace JalneTec
                                     if (gyroA > GYROSCOPE_FILTER_THRESHOLD)
                                     {
                                         s = new Sample();
-                                        s.index1 = value1;
-                                        s.index2 = key1;
+                                        s.index1 = value;
+                                        s.index2 = key;
                                         s.value = gyroA;
-                                        AddSample(gyroscopeSamples, s, currentMode, 2, t, key1, value1, gyroA, entry);
+                                        AddSample(gyroscopeSamples, s, currentMode, 2, t, key, value, gyroA, entry);
                                     }
                                 }
                             }
@@ -1670,18 +1670,18 @@ namespace JalneTec
                     }
                     sequenceEnd = time;
 
-                    if (key1 == 0)
+                    if (key == 0)
                     {
                         // Down time per key code; a repeated down of the same key replaces the
                         // earlier time.
-                        pressuredown[value1] = time;
+                        pressuredown[value] = time;
                         if (i != 0)
                         {
                             s = new Sample();
                             // The interval runs from one key-down to the next. Example: downs at
                             // 100 and 260 give 160.
                             s.index1 = lastDownKey;
-                            s.index2 = value1;
+                            s.index2 = value;
                             s.value = time - lastDownTime;
                             if (s.value > MIN_SAMPLE_TIME)
                             {
@@ -1700,7 +1700,7 @@ namespace JalneTec
                             {
                                 double tdif = time - shortSequenceStart;
                                 Sample ss = new Sample(sequenceID, 0, tdif);
-                                AddSample(shortsequencesSamples, ss, currentMode, -1, "kys", key1, sequenceID, tdif, entry);
+                                AddSample(shortsequencesSamples, ss, currentMode, -1, "kys", key, sequenceID, tdif, entry);
                                 shortSequenceStart = time;
                                 sequenceID++;
                             }
@@ -1711,16 +1711,16 @@ namespace JalneTec
                             // to measure from.
                             shortSequenceStart = time;
                         }
-                        lastDownKey = value1;
+                        lastDownKey = value;
                         lastDownTime = time;
                     }
-                    else if (key1 == 1)
+                    else if (key == 1)
                     {
                         s = new Sample();
-                        s.index1 = value1;
+                        s.index1 = value;
                         // Hold time is the up time minus that key's last down time. Without a
                         // recorded down, 0 is used and the sample equals the raw up timestamp.
-                        if (!pressuredown.TryGetValue(value1, out downTime))
+                        if (!pressuredown.TryGetValue(value, out downTime))
                         {
                             downTime = 0;
                         }
@@ -1728,7 +1728,7 @@ namespace JalneTec
                         if (s.value > MIN_SAMPLE_TIME)
                         {
                             if (profile.global.keypress.Match(s.value, KEY_AVERAGE_MULTIPLIER))
-                                AddSample(keypress, s, currentMode, -1, "kyp", key1, value1, s.value, entry);
+                                AddSample(keypress, s, currentMode, -1, "kyp", key, value, s.value, entry);
                         }
                     }
                 }
