@@ -62,18 +62,18 @@ namespace JalneTec
             {
                 JArray tmp = (JArray)jarray[i];
 
-                FuzzySet free = new FuzzySet(tmp);
-                list.Add(free);
-                training += free.amount;
+                FuzzySet node = new FuzzySet(tmp);
+                list.Add(node);
+                training += node.amount;
             }
         }
 
         internal JArray Save()
         {
             JArray jarray = new JArray();
-            foreach (FuzzySet free in list)
+            foreach (FuzzySet node in list)
             {
-                jarray.Add(free.Save());
+                jarray.Add(node.Save());
             }
             return jarray;
         }
@@ -123,8 +123,8 @@ namespace JalneTec
             double conf = 0;
             double left = 0;
             double right = 0;
-            double dLeftVVMinusVVGood = 0;
-            double dLeftGoodMinusLeftBad = 0;
+            double excess = 0;
+            double spread = 0;
             double pow2Above = 0;
             double pow2Below = 0;
             double avg = 0;
@@ -145,12 +145,12 @@ namespace JalneTec
                 avg /= count;
                 if (value < avg)
                 {
-                    dLeftVVMinusVVGood = left - leftgood;
-                    if (dLeftVVMinusVVGood < 0)
-                        dLeftVVMinusVVGood = 0;
-                    dLeftGoodMinusLeftBad = System.Math.Abs(leftgood - leftbad);
-                    pow2Above = System.Math.Pow(dLeftVVMinusVVGood, 2.0);
-                    pow2Below = System.Math.Pow(dLeftGoodMinusLeftBad, 2.0);
+                    excess = left - leftgood;
+                    if (excess < 0)
+                        excess = 0;
+                    spread = System.Math.Abs(leftgood - leftbad);
+                    pow2Above = System.Math.Pow(excess, 2.0);
+                    pow2Below = System.Math.Pow(spread, 2.0);
                     // The result is exp(-(max(0, sum - good)^2 / (good - bad)^2)). For a sum of 3,
                     // good 2 and bad 4, this is exp(-1/4), about 0.78. When good equals bad, any
                     // excess gives 0 and no excess gives NaN.
@@ -158,12 +158,12 @@ namespace JalneTec
                 }
                 else
                 {
-                    dLeftVVMinusVVGood = right - rightgood;
-                    if (dLeftVVMinusVVGood < 0)
-                        dLeftVVMinusVVGood = 0;
-                    dLeftGoodMinusLeftBad = System.Math.Abs(rightgood - rightbad);
-                    pow2Above = System.Math.Pow(dLeftVVMinusVVGood, 2.0);
-                    pow2Below = System.Math.Pow(dLeftGoodMinusLeftBad, 2.0);
+                    excess = right - rightgood;
+                    if (excess < 0)
+                        excess = 0;
+                    spread = System.Math.Abs(rightgood - rightbad);
+                    pow2Above = System.Math.Pow(excess, 2.0);
+                    pow2Below = System.Math.Pow(spread, 2.0);
                     conf = System.Math.Exp(-(pow2Above / pow2Below));
                 }
             }
@@ -176,11 +176,11 @@ namespace JalneTec
         /// </summary>
         internal double getWideness(double leftgood, double rightgood, double leftbad, double rightbad)
         {
-            double ow = -1;
+            double wideness = -1;
             double left = 0;
             double right = 0;
-            double dLeftVVMinusVVGood = 0;
-            double dLeftGoodMinusLeftBad = 0;
+            double excess = 0;
+            double spread = 0;
             double pow2Above = 0;
             double pow2Below = 0;
             int i = 0;
@@ -196,23 +196,23 @@ namespace JalneTec
             }
             if (count > 0)
             {
-                dLeftVVMinusVVGood = left - leftgood;
-                if (dLeftVVMinusVVGood < 0)
-                    dLeftVVMinusVVGood = 0;
-                dLeftGoodMinusLeftBad = System.Math.Abs(leftgood - leftbad);
-                pow2Above = System.Math.Pow(dLeftVVMinusVVGood, 2.0);
-                pow2Below = System.Math.Pow(dLeftGoodMinusLeftBad, 2.0);
+                excess = left - leftgood;
+                if (excess < 0)
+                    excess = 0;
+                spread = System.Math.Abs(leftgood - leftbad);
+                pow2Above = System.Math.Pow(excess, 2.0);
+                pow2Below = System.Math.Pow(spread, 2.0);
                 double conf1 = System.Math.Exp(-(pow2Above / pow2Below));
-                dLeftVVMinusVVGood = right - rightgood;
-                if (dLeftVVMinusVVGood < 0)
-                    dLeftVVMinusVVGood = 0;
-                dLeftGoodMinusLeftBad = System.Math.Abs(rightgood - rightbad);
-                pow2Above = System.Math.Pow(dLeftVVMinusVVGood, 2.0);
-                pow2Below = System.Math.Pow(dLeftGoodMinusLeftBad, 2.0);
+                excess = right - rightgood;
+                if (excess < 0)
+                    excess = 0;
+                spread = System.Math.Abs(rightgood - rightbad);
+                pow2Above = System.Math.Pow(excess, 2.0);
+                pow2Below = System.Math.Pow(spread, 2.0);
                 double conf2 = System.Math.Exp(-(pow2Above / pow2Below));
-                ow = (conf1 + conf2) / 2.0;
+                wideness = (conf1 + conf2) / 2.0;
             }
-            return ow;
+            return wideness;
         }
 
 
@@ -223,8 +223,8 @@ namespace JalneTec
         {
             double left = 0;
             double right = 0;
-            double dLeftVVMinusVVGood = 0;
-            double dLeftGoodMinusLeftBad = 0;
+            double excess = 0;
+            double spread = 0;
             double avg = 0;
             Meta meta = new Meta(0, 1.0, 1.0);
             int count = 0;
@@ -248,20 +248,20 @@ namespace JalneTec
                 // and leftweight 2 with amount 6, left is 15 / 9, about 1.67.
                 left /= amount;
                 right /= amount;
-                dLeftVVMinusVVGood = left - leftgood;
-                if (dLeftVVMinusVVGood < 0)
-                    dLeftVVMinusVVGood = 0;
-                dLeftGoodMinusLeftBad = System.Math.Abs(leftgood - leftbad);
+                excess = left - leftgood;
+                if (excess < 0)
+                    excess = 0;
+                spread = System.Math.Abs(leftgood - leftbad);
                 // The excess over good, divided by the good-bad spread, is capped at 1. With left
                 // 1.67, good 1 and bad 2, this gives about 0.67.
-                meta.left = dLeftVVMinusVVGood / dLeftGoodMinusLeftBad;
+                meta.left = excess / spread;
                 if (meta.left > 1.0)
                     meta.left = 1.0;
-                dLeftVVMinusVVGood = right - rightgood;
-                if (dLeftVVMinusVVGood < 0)
-                    dLeftVVMinusVVGood = 0;
-                dLeftGoodMinusLeftBad = System.Math.Abs(rightgood - rightbad);
-                meta.right = dLeftVVMinusVVGood / dLeftGoodMinusLeftBad;
+                excess = right - rightgood;
+                if (excess < 0)
+                    excess = 0;
+                spread = System.Math.Abs(rightgood - rightbad);
+                meta.right = excess / spread;
                 if (meta.right > 1.0)
                     meta.right = 1.0;
             }
@@ -368,12 +368,10 @@ namespace JalneTec
             }
             if (match != -1)
             {
-                double lower = lower_bound_target;
-                double upper = upper_bound_target;
                 FuzzySet node = list[match];
                 // The value goes into the best node before merging, so it is carried into the
                 // merged result.
-                node.Update(value, lower, upper, left_training_limit, right_training_limit, verticalweight);
+                node.Update(value, lower_bound_target, upper_bound_target, left_training_limit, right_training_limit, verticalweight);
                 node.notused = 0;
                 if (merges.Count > 1)
                 {

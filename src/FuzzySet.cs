@@ -99,10 +99,8 @@ namespace JalneTec {
       // accepts a six-element array.
       if (amount <= FS_SAMPLE_AMOUNT && samples.Count > 0) {
         JArray tmparr = new JArray();
-        double tmpval = 0;
         foreach (double sample in samples) {
-          tmpval = sample;
-          tmparr.Add(tmpval);
+          tmparr.Add(sample);
         }
         output.Add(tmparr);
       }
@@ -141,7 +139,7 @@ namespace JalneTec {
       }
       if (confidence > 1.0)
         confidence = 1.0;
-      // Inverse the dependancy between value and confidence.
+      // Inverse the dependency between value and confidence.
       confidence = 1.0 - confidence;
       return confidence;
     }
@@ -185,11 +183,6 @@ namespace JalneTec {
       double tmp2 = 1;
       double oldscore = 0;
       double tmpvariance = variance;
-      double filterpart = FS_FILTERPART;
-      int tmpamount = amount;
-      if (tmpamount > FS_MAXINSERTIONS) {
-        tmpamount = FS_MAXINSERTIONS;
-      }
       // A zero variance falls back to the square of the mean weight so the division stays defined.
       if (tmpvariance == 0) {
         tmpvariance = Math.Pow((leftweight + rightweight) / 2, 2);
@@ -204,9 +197,8 @@ namespace JalneTec {
         score = verticalweight * Math.Exp((-1) * (tmp1 / tmp2));
       }
 
-      double varianceMultiplier = FS_VARIANCE_MULTIPLIER;
-      oldscore = verticalweight * Math.Exp((-1) * (tmp1 / (tmpvariance * varianceMultiplier)));
-      score = score * (1 - filterpart) + oldscore * filterpart;
+      oldscore = verticalweight * Math.Exp((-1) * (tmp1 / (tmpvariance * FS_VARIANCE_MULTIPLIER)));
+      score = score * (1 - FS_FILTERPART) + oldscore * FS_FILTERPART;
 
       if (score > 1)
         score = 1;
@@ -276,12 +268,11 @@ namespace JalneTec {
         tmp2 = Math.Log(tmpscoretarget / verticalweight);
         tmpweight = Math.Sqrt(Math.Abs(tmp1 / tmp2));
         tmp1 = Math.Pow(tmpamount - FS_MAXINSERTIONS, 2);
-        tmp2 = Math.Pow(30, 2);
-        double oldpartcap = FS_OLDPARTCAP;
+        tmp2 = Math.Pow(FS_MAXINSERTIONS, 2);
         // The share kept from the old weight peaks at FS_OLDPARTCAP when tmpamount reaches
         // FS_MAXINSERTIONS and falls off for younger sets. Example: tmpamount 0 gives 0.85 *
         // exp(-1), about 0.31.
-        oldmax = oldpartcap * Math.Exp((-1) * (tmp1 / tmp2));
+        oldmax = FS_OLDPARTCAP * Math.Exp((-1) * (tmp1 / tmp2));
         tmpmultiplier = Math.Abs(tmpscore - tmpscoretarget);
         // Caps the step so at least oldmax of the old weight survives; oldmax is then reused as
         // the complement of the final step.
