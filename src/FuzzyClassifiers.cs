@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Security.Cryptography;
 
 
 namespace JalneTec
@@ -90,9 +89,9 @@ namespace JalneTec
             probability += confw * c_Score;
             probability_weight += confw;
 
-            double discripStaticWeight = c_Weight * c_StaticWeight;
-            confidence += c_Confidence * discripStaticWeight;
-            confidence_weight += discripStaticWeight;
+            double scaledWeight = c_Weight * c_StaticWeight;
+            confidence += c_Confidence * scaledWeight;
+            confidence_weight += scaledWeight;
 
             weight += c_Weight;
             amount++;

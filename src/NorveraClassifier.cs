@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using System.Xml.Serialization;
 
 namespace JalneTec
 {
@@ -240,7 +239,7 @@ namespace JalneTec
             // As in AddObservation, the length factor uses the accumulated weight. Example:
             // bayesian 0.7 and weighted 0.8 give 0.14+0.64 = 0.78, and weight 5 halves this to 0.39.
             confidence = fixValuation(((bayesian_confidence * NORVERA_CONFIDENCE_BAYESIAN_PART)
-                + (weighted_confidence * NORVERA_CONFIDENCE_WEIGHTED_SUM_PART)) * fixValuation(weight / (double)NORVERA_CONFIDENCE_LENGTH_AMOUNT));
+                + (weighted_confidence * NORVERA_CONFIDENCE_WEIGHTED_SUM_PART)) * fixValuation(weight / NORVERA_CONFIDENCE_LENGTH_AMOUNT));
         }
 
 
@@ -290,14 +289,14 @@ namespace JalneTec
             }
 
             // calculate weighted confidence from parameter
-            double weighted_confi = fixBayesian_input(weightProbability(confidence, fixValuation(testweight)));
+            double weighted_conf = fixBayesian_input(weightProbability(confidence, fixValuation(testweight)));
 
             // perform precision fix
             fixBayesian_internal();
 
             // calculate (already variable) bayesian sum components
-            bayesian_confidence_a *= weighted_confi;
-            bayesian_confidence_b *= (1.0 - weighted_confi);
+            bayesian_confidence_a *= weighted_conf;
+            bayesian_confidence_b *= (1.0 - weighted_conf);
 
             // calculate (already variable) bayesian confidence
             bayesian_confidence = bayesian_confidence_a / (bayesian_confidence_a + bayesian_confidence_b);
@@ -325,7 +324,7 @@ namespace JalneTec
             // Confidence is 20% Bayesian and 80% weighted average, times the accumulated weight
             // over 10 capped at 1. A total weight of 10 or more gives the full value.
             this.confidence = fixValuation(((bayesian_confidence * NORVERA_CONFIDENCE_BAYESIAN_PART)
-                + (weighted_confidence * NORVERA_CONFIDENCE_WEIGHTED_SUM_PART)) * fixValuation(weight / (double)NORVERA_CONFIDENCE_LENGTH_AMOUNT));
+                + (weighted_confidence * NORVERA_CONFIDENCE_WEIGHTED_SUM_PART)) * fixValuation(weight / NORVERA_CONFIDENCE_LENGTH_AMOUNT));
         }
 
 

@@ -59,7 +59,7 @@ namespace JalneTec
             // Strict > keeps the lowest bucket on ties, and an empty histogram reports 0. The
             // result is the bucket's lower edge, so index 37 gives 0.37.
             double ret = 0;
-            int maxCount = 0; ;
+            int maxCount = 0;
             for (int i = 0; i < histogram.Length; i++)
             {
                 if (histogram[i] > maxCount)
@@ -69,7 +69,7 @@ namespace JalneTec
                 }
             }
 
-            return ret / 100.0; ;
+            return ret / 100.0;
         }
 
         public double Score
@@ -149,8 +149,8 @@ namespace JalneTec
         /// adds a new observation - ignores non-significant observations 
         /// increments the amount of events
         /// 
-        /// example of use for touch: probability= 0.1, confidence = 1.0, weigth=0.3.
-        /// example of use for letter gap: probability= 0.9, confidence = 0.01, weigth=0.1.
+        /// example of use for touch: probability= 0.1, confidence = 1.0, weight=0.3.
+        /// example of use for letter gap: probability= 0.9, confidence = 0.01, weight=0.1.
         /// </summary>
         /// <param name="probability"></param>
         /// <param name="confidence"></param>
@@ -181,8 +181,8 @@ namespace JalneTec
 
         public void AddObservations(List<Observation> obs)
         {
-            foreach (Observation event_ in obs)
-                AddObservation(event_);
+            foreach (Observation observation in obs)
+                AddObservation(observation);
         }
 
         public void Clear()
