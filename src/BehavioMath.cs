@@ -177,25 +177,25 @@ namespace JalneTec
             double st = xt[0];
             for (int i = 0; i < x.Count - 1; i++)
             {
-                double e1t = xt[i + 1];
-                double sto = xt[i];
-                double dtt = e1t - sto;
+                double segmentEnd = xt[i + 1];
+                double segmentStart = xt[i];
+                double segmentDuration = segmentEnd - segmentStart;
                 // Skips zero-duration segments and segments that the running time st has already
                 // passed, so no grid time is emitted twice.
-                if (dtt != 0.0 && !(st > e1t))
+                if (segmentDuration != 0.0 && !(st > segmentEnd))
                 {
                     // dss is the local spline parameter: the fraction of the way through the
-                    // segment. For example, st = 15 in the segment [10, 20] gives 0.5, and dsss =
+                    // segment. For example, st = 15 in the segment [10, 20] gives 0.5, and step =
                     // dt/10.
-                    double dss = (st - sto) / dtt;
-                    double dsss = dt / dtt;
+                    double dss = (st - segmentStart) / segmentDuration;
+                    double step = dt / segmentDuration;
                     s.update(x[i], Di[i], x[i + 1], Di[i + 1]);
                     while (dss < 1.0)
                     {
                         y.Add(s.getValue(dss));
                         t.Add(st);
                         st += dt;
-                        dss += dsss;
+                        dss += step;
                     }
                 }
             }
@@ -587,7 +587,7 @@ namespace JalneTec
             return ret;
         }
 
-        /** This method performs running average over neigbors 2N+1 points **/
+        /** This method performs running average over neighbors 2N+1 points **/
         internal static List<Point> runningAverage(List<Point> x, int neighbors)
         {
             List<Point> ret = new List<Point>();
@@ -628,7 +628,7 @@ namespace JalneTec
                 {
                     sum += x[k].y * x[k + i].y;
                 }
-                ret.Add(new Point((double)i, sum));
+                ret.Add(new Point(i, sum));
             }
             return ret;
         }
@@ -637,7 +637,7 @@ namespace JalneTec
         /// Polygon area. The closing term joins the last vertex back to the first, so the input
         /// must not repeat the first point at the end.
         /// </summary>
-        internal static double sheolaceFormula(List<double> x, List<double> y)
+        internal static double shoelaceFormula(List<double> x, List<double> y)
         {
             double area = 0;
             int last = x.Count - 1;

@@ -86,15 +86,13 @@ namespace JalneTec
 
             this.binsize = (percentile90 - percentile10) / classBins;
 
-            double dval;
             foreach (double d in valueList)
             {
-                dval = (double)d;
                 // The strict bounds exclude values equal to either percentile.
-                if (dval < percentile90 && dval > percentile10)
+                if (d < percentile90 && d > percentile10)
                 {
                     // Discard 20% of samples, 10% in each side.
-                    histogram[(int)((dval - percentile10) / binsize)]++;
+                    histogram[(int)((d - percentile10) / binsize)]++;
                     totalCount++;
                 }
             }

@@ -20,9 +20,9 @@ namespace JalneTec
             _buffer = EmptyBuffer;
         }
 
-        public StringBuffer(int initalSize)
+        public StringBuffer(int initialSize)
         {
-            _buffer = new char[initalSize];
+            _buffer = new char[initialSize];
         }
 
         public void Append(char value)
@@ -33,7 +33,7 @@ namespace JalneTec
                 EnsureSize(1);
             }
 
-            // set value and increment poisition
+            // set value and increment position
             _buffer[_position++] = value;
         }
 

@@ -222,7 +222,7 @@ namespace JalneTec {
 					EUDistance += points[i].euclidianDistance(points[i + 1]);
 				}
 				results["EUDistance"] = EUDistance;
-				results["CubicSplineDistance"] = EUDistance; //Same as above, only used for symetry with android subset etc
+				results["CubicSplineDistance"] = EUDistance; //Same as above, only used for symmetry with android subset etc
 
 
 
@@ -277,8 +277,8 @@ namespace JalneTec {
 					lastVelocity = v;
 				}
 			}
-			Statistics Pstat = vcompsstat["Positive_X"];
-			results["velocity_Positive_X_min"] = Pstat.totalmin;
+			Statistics positiveX = vcompsstat["Positive_X"];
+			results["velocity_Positive_X_min"] = positiveX.totalmin;
 			results["reciprocal_acceleration_average"] = rastat.average;
 
 			return results;
